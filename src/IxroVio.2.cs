@@ -1,12 +1,10 @@
 using System;
 using System.Windows.Forms;
-using Aspose.Email.Mail;
 using Aspose.Email;
 using Domino;
 using System.IO;
-using vsApi;
+using vsoftware_comman_api;
 using Microsoft.Exchange.WebServices.Data;
-using compressionLibrary;
 using System.Data;
 
 using System.Data.SQLite;

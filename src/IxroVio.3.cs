@@ -3,17 +3,12 @@ namespace IxroVio
 	using System;
 	using System.IO;
 	using System.Linq;
-	using mig_project.Common;
-	using vfs1;
-	using mig_utility;
-	using mig_ui_windows;
 	using BrightIdeasSoftware;
 	using System.Collections.Generic;
 	using System.Windows.Forms;
 	using System.Reflection;
 	using System.Text.RegularExpressions;
 	using System.IO.Compression;
-	using Exchange_Webservice;
 	using Microsoft.Exchange.WebServices.Data;
 	using System.Security.Principal;
 	using System.Security.AccessControl;
@@ -23,13 +18,12 @@ namespace IxroVio
 	using System.Threading;
 	using System.ComponentModel;
 	using Aspose.Email.Mapi;
-	using Aspose.Email.Exceptions;
-	using Aspose.Email.Mime;
 	using System.Security.Policy;
 	using System.Security.Cryptography;
 	using System.Threading.Tasks;
 	using Aspose.Email;
 	using Notes = Domino;
+	using vsoftware_comman_api;
 
 	public partial class IxroVio : Form
 	{
@@ -114,7 +108,7 @@ namespace IxroVio
 		}
 
 		// Convert RTF to TEXT
-		private string HTMLFromRtf(string rtfString)
+		private static string HTMLFromRtf(string rtfString)
 		{
 			string result = "";
 			try

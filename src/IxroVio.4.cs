@@ -8,6 +8,7 @@ using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using Domino;
 using BrightIdeasSoftware;
+using vsoftware_comman_api;
 
 namespace IxroVio
 {
@@ -892,7 +893,7 @@ namespace IxroVio
             
         }
 
-        private bool ByteArrayToFile(string _FileName, byte[] _ByteArray)
+        private static bool ByteArrayToFile(string _FileName, byte[] _ByteArray)
         {
             try
             {
@@ -942,7 +943,7 @@ namespace IxroVio
             return bytes;
         }
 
-        private string PathCombine(string sourcePath, string append)
+        private static string PathCombine(string sourcePath, string append)
         {
             if (!string.IsNullOrEmpty(append))
             {

@@ -695,23 +695,24 @@ namespace IxroVio
 		{
 			if (pd.pd_buyurl != "")
 			{
-				Process.Start(pd.pd_buyurl);
+				// Mono (Debian) no longer hands a URL to the desktop itself, so xdg-open (xdg-utils) is named for the links.
+				Process.Start("xdg-open", pd.pd_buyurl);
 			}
 		}
 
 		private void softwareHelpToolStripMenuItem_Click(object sender, EventArgs e)
 		{
-			Process.Start(pd.pd_helpurl);
+			Process.Start("xdg-open", pd.pd_helpurl);
 		}
 
 		private void orderNowToolStripMenuItem_Click(object sender, EventArgs e)
 		{
-			Process.Start(pd.pd_buyurl);
+			Process.Start("xdg-open", pd.pd_buyurl);
 		}
 
 		private void aboutUsToolStripMenuItem_Click(object sender, EventArgs e)
 		{
-			Process.Start(pd.pd_about_url);
+			Process.Start("xdg-open", pd.pd_about_url);
 		}
 
 		private void exportMailboxToolStripMenuItem_Click(object sender, EventArgs e)

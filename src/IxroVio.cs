@@ -1,4 +1,3 @@
-using Aspose.Email.Exceptions;
 using Aspose.Email.Mapi;
 using Domino;
 using System;
@@ -19,14 +18,8 @@ using System.IO;
 using System.Data.OleDb;
 using System.Data.SqlClient;
 using Aspose.Email.Clients.Exchange.WebService;
-using Aspose.Email.Clients.Exchange.WebService.Meeting;
-using Aspose.Email.Clients.Exchange.WebService.Meeting.Tentative;
-using Aspose.Email.Clients.Exchange.WebService.Meeting.Responses;
-using Aspose.Email.Clients.Exchange.WebService.Common;
 using Aspose.Email.Clients.Exchange;
-using Aspose.Email.MessageParsers.MapiParser;
 using Microsoft.Exchange.WebServices.Data;
-using Aspose.Email.Tools;
 using Aspose.Email;
 using Aspose.Email.Clients.Imap;
 using System.Security.Cryptography.X509Certificates;
@@ -34,6 +27,7 @@ using Microsoft.Win32;
 using System.Threading.Tasks;
 using System.Security.Cryptography;
 using NotesFlags = Domino.NotesFlags;
+using vsoftware_comman_api;
 
 namespace IxroVio
 {

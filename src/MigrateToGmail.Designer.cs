@@ -326,6 +326,7 @@ namespace IxroVio
             this.buttonLogFolder.TabIndex = 78;
             this.buttonLogFolder.Text = "Open Log Folder";
             this.buttonLogFolder.UseVisualStyleBackColor = false;
+            this.buttonLogFolder.Click += new System.EventHandler(this.buttonLogFolder_Click);
             // 
             // materialLabel2
             // 

@@ -464,7 +464,8 @@ namespace IxroVio
                 var target = "";
                 foreach (var f in ss)
                 {
-                    target = PathCombine(target, f);
+                    // Mended: joined with "\" as on Windows; Path.Combine joins with "/" under Mono, which CreateFolder turns into a space.
+                    target = string.IsNullOrEmpty(target) ? f : target + "\\" + f;
                 }
                 return target;
             }
@@ -1018,6 +1019,13 @@ namespace IxroVio
                 }
             };
             c.ShowDialog();
+        }
+        private void buttonLogFolder_Click(object sender, EventArgs e)
+        {
+            if (System.IO.Directory.Exists(_logDirectory))
+            {
+                System.Diagnostics.Process.Start(_logDirectory);
+            }
         }
         private void checkBoxMappingFolder_CheckedChanged(object sender, EventArgs e)
         {

@@ -111,7 +111,14 @@ namespace IxroVio
             InitializeComponent();
             // Clips the panel to a rounded rectangle sized at construction time. A later resize
             // does not update the rounding.
-            panelDesktop.Region = System.Drawing.Region.FromHrgn(CreateRoundRectRgn(0, 0, panelDesktop.Width, panelDesktop.Height, 4, 4));
+            try
+            {
+                panelDesktop.Region = System.Drawing.Region.FromHrgn(CreateRoundRectRgn(0, 0, panelDesktop.Width, panelDesktop.Height, 4, 4));
+            }
+            catch (DllNotFoundException)
+            {
+                // Gdi32 exists only on Windows: under Mono the panel keeps square corners.
+            }
         }
 
 
