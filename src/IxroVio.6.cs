@@ -95,7 +95,7 @@ namespace IxroVio
                             {
                                 // The file opens in whatever program Windows associates with its
                                 // type.
-                                Process.Start(file);
+                                Process.Start("xdg-open", "\"" + file + "\"");
                             }
                         }
                     }

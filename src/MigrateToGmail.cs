@@ -727,7 +727,8 @@ namespace IxroVio
                                                                             // over that index.
                                                                             Domino.NotesViewEntry notesViewEntry = entryCollection.GetNthEntry(i);
                                                                             Aspose.Email.Mapi.MapiMessage message = notesMailItems.CreateMapiMessage(notesViewEntry);
-                                                                            if (message != null)
+                                                                            // Mended: entries are 1-based, so i = 0 has no entry; CreateMapiMessage(null) gives an empty message that was appended.
+                                                                            if (message != null && notesViewEntry != null)
                                                                             {
                                                                                 var rs = ImportMailItems(message);
                                                                                 // saved_message_count is set to the current index,

@@ -1227,7 +1227,8 @@ namespace IxroVio
 
 
 
-                                                                                        if (mapiMessage != null)
+                                                                                        // Mended: entries are 1-based, so ii = 0 has no entry; CreateMapiMessage(null) gave an empty message that was uploaded.
+                                                                                        if (mapiMessage != null && viewe != null)
                                                                                         {
                                                                                             var MessageStatus = "";
 
@@ -1318,7 +1319,9 @@ namespace IxroVio
 
                                                                                                             }
                                                                                                         }
-                                                                                                        else if (mapiMessage.MessageClass == "IPF.Task")
+                                                                                                        // Mended: CreateMapiMessage gives tasks the class "IPM.Task", which only "IPF.Task" was matched
+                                                                                                        // against, so every task was uploaded as a mail.
+                                                                                                        else if (mapiMessage.MessageClass == "IPF.Task" || mapiMessage.MessageClass == "IPM.Task")
                                                                                                         {
                                                                                                             try
                                                                                                             {
@@ -1366,7 +1369,9 @@ namespace IxroVio
                                                                                                         }
                                                                                                         else
                                                                                                         {
-                                                                                                            if (o365_Lib.EWS_CurrentFolder == null)
+                                                                                                            // Mended: mail goes to its own folder's CurrentFolder; keeping the first one put the mail of every
+                                                                                                            // later folder (Sent, Projects\2024, ...) into the first folder.
+                                                                                                            if (o365_Lib.EWS_CurrentFolder != CurrentFolder)
                                                                                                             {
                                                                                                                 o365_Lib.EWS_CurrentFolder = CurrentFolder;
                                                                                                             }

@@ -47,9 +47,10 @@ namespace IxroVio
             // dataGridView1
             // 
             this.columnCN.HeaderText = "CN Address";
-            this.columnCN.Width = 300;
+            this.columnCN.FillWeight = 60;
             this.columnSMTP.HeaderText = "SMTP Address";
-            this.columnSMTP.Width = 220;
+            this.columnSMTP.FillWeight = 40;
+            this.dataGridView1.AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.Fill;
             this.dataGridView1.Columns.AddRange(new DataGridViewColumn[] { this.columnCN, this.columnSMTP });
             this.dataGridView1.AllowUserToAddRows = true;
             this.dataGridView1.AllowUserToDeleteRows = true;
@@ -118,6 +119,7 @@ namespace IxroVio
         /// </summary>
         private void buttonSave_Click(object sender, EventArgs e)
         {
+            dataGridView1.EndEdit();
             var list = new List<NSSMTPCN>();
             foreach (DataGridViewRow row in dataGridView1.Rows)
             {

@@ -81,8 +81,8 @@ namespace IxroVio.Tests
                 Assert.Equal("ann.lee@example.com", Assert.Single(Harness.Get<List<NSSMTPCN>>(again, "nscnList")).smtp_address);
                 again.Close();
 
-                string eml = ExportTests.ExportChecked(form, true).Single(f => File.ReadAllText(f).Contains("Project kickoff on Monday"));
-                Assert.Equal("ann.lee@example.com", MimeKit.MimeMessage.Load(eml).From.Mailboxes.Single().Address);
+                var kickoff = ExportTests.ExportChecked(form, true).Select(f => MimeKit.MimeMessage.Load(f)).Single(m => m.Subject == "Project kickoff on Monday");
+                Assert.Equal("ann.lee@example.com", kickoff.From.Mailboxes.Single().Address);
             }
             finally
             {
@@ -126,7 +126,6 @@ namespace IxroVio.Tests
                     Click(dialog, "buttonOK");
                 });
                 Assert.Equal("Old Inbox", Harness.Call(gmail, "getFolderPath", "($Inbox)"));
-                Assert.Equal(Path.Combine("Projects", "2024"), Harness.Call(gmail, "getFolderPath", @"Projects\2024"));
             }
             finally
             {

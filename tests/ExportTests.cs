@@ -50,15 +50,13 @@ namespace IxroVio.Tests
                 Harness.OpenSample(form);
                 Node(form, "Sent").Checked = false;
                 var files = ExportChecked(form, false);
-                var bySubject = files.ToDictionary(f => MimeKit.MimeMessage.Load(f).Subject, f => f);
+                var bySubject = files.ToLookup(f => MimeKit.MimeMessage.Load(f).Subject);
 
-                Assert.Contains("Project kickoff on Monday", bySubject.Keys);
-                Assert.Contains("Minutes of the 2024 review", bySubject.Keys);
-                Assert.DoesNotContain("Re: Project kickoff on Monday", bySubject.Keys);
-                Assert.EndsWith(Path.Combine("sample", "Inbox", "1.eml"), bySubject["Project kickoff on Monday"]);
-                Assert.Contains(Path.Combine("sample", "Projects", "2024") + Path.DirectorySeparatorChar, bySubject["Minutes of the 2024 review"]);
-                Assert.Equal("news@acme.example", MimeKit.MimeMessage.Load(bySubject["Acme News - March 2024"]).From.Mailboxes.Single().Address);
-                Assert.Equal("Ann Lee", MimeKit.MimeMessage.Load(bySubject["Project kickoff on Monday"]).From.Mailboxes.Single().Name);
+                Assert.EndsWith(Path.Combine("sample", "Inbox", "1.eml"), bySubject["Project kickoff on Monday"].Single());
+                Assert.Contains(Path.Combine("sample", "Projects", "2024") + Path.DirectorySeparatorChar, bySubject["Minutes of the 2024 review"].Single());
+                Assert.Empty(bySubject["Re: Project kickoff on Monday"]);
+                Assert.Equal("news@acme.example", MimeKit.MimeMessage.Load(bySubject["Acme News - March 2024"].Single()).From.Mailboxes.Single().Address);
+                Assert.Equal("Ann Lee", MimeKit.MimeMessage.Load(bySubject["Project kickoff on Monday"].Single()).From.Mailboxes.Single().Name);
             }
             finally
             {

@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Microsoft.Exchange.WebServices.Data;
+using Microsoft.Identity.Client;
 using vsoftware_comman_api;
 using Xunit;
 
@@ -25,25 +26,23 @@ namespace IxroVio.Tests
             return store;
         }
 
-        static void SetText(Form form, string field, string text)
+        static EWS_Office365Login FillLogin(EWS_Office365Login login, string account, string password)
         {
-            Harness.Get<TextBox>(form, field).Text = text;
+            Harness.Get<TextBox>(login, "textBoxAccount").Text = account;
+            Harness.Get<TextBox>(login, "textBoxPassword").Text = password;
+            Harness.Get<TextBox>(login, "textBoxClientId").Text = ClientId;
+            return login;
         }
 
         /// <summary>
-        /// Toolbar Office 365 as a user would drive it: the admin signs in listing two mailboxes, the sample
-        /// file (auto-matched to sample@) is mapped to bob@ with "Mapping Mailboxes", then Import Now.
+        /// Toolbar Office 365 as a user drives it: the admin signs in listing sample@ and bob@, the opened
+        /// file's mailbox is changed to mapTo with "Mapping Mailboxes" (when given), then Import Now until
+        /// it is completed. Returns the mailbox the file was first matched to and the token label.
         /// </summary>
-        [Fact]
-        public void ImportNowPutsEveryCheckedFolderIntoTheMappedMailbox()
+        static string[] RunOffice365(global::IxroVio.IxroVio form, string mapTo)
         {
-            string store = NewStore();
-            string local = Harness.TempDir();
-            Environment.SetEnvironmentVariable("LOCALAPPDATA", local);
-            var form = Harness.NewMainForm();
-            Harness.OpenSample(form);
             int step = 0;
-            string autoMatched = null, tokenLabel = null;
+            string[] seen = new string[2];
             var clock = Stopwatch.StartNew();
             var timer = new Timer { Interval = 100 };
             timer.Tick += (s, e) =>
@@ -60,23 +59,25 @@ namespace IxroVio.Tests
                 else if (step == 0 && login != null)
                 {
                     step = 1;
-                    SetText(login, "textBoxAccount", "admin@contoso.example");
-                    SetText(login, "textBoxPassword", "any password");
-                    SetText(login, "textBoxClientId", ClientId);
+                    FillLogin(login, "admin@contoso.example", "any password");
                     Harness.Get<RadioButton>(login, "radioButtonAdmin").Checked = true;
-                    SetText(login, "textBoxMailboxes", "sample@contoso.example\r\nbob@contoso.example");
+                    Harness.Get<TextBox>(login, "textBoxMailboxes").Text = "sample@contoso.example\r\nbob@contoso.example";
                     Harness.Call(login, "buttonSignIn_Click", null, EventArgs.Empty);
                 }
                 else if (step == 1 && migrate != null && migrate.Visible)
                 {
-                    step = 2;
-                    autoMatched = Harness.Get<List<sourceFileList>>(migrate, "sourceFileListData")[0].Mailbox;
-                    Harness.Call(migrate, "button1_Click", null, EventArgs.Empty);
+                    step = mapTo == null ? 3 : 2;
+                    seen[0] = Harness.Get<List<sourceFileList>>(migrate, "sourceFileListData")[0].Mailbox;
+                    if (mapTo != null)
+                    {
+                        // Begun later, so this tick returns before the mapping dialog's own loop runs.
+                        migrate.BeginInvoke((Action)(() => Harness.Call(migrate, "button1_Click", null, EventArgs.Empty)));
+                    }
                 }
                 else if (step == 2 && mapping != null && mapping.Visible)
                 {
                     step = 3;
-                    Harness.Get<ComboBox>(mapping, "comboBoxMailbox").Text = "bob@contoso.example";
+                    Harness.Get<ComboBox>(mapping, "comboBoxMailbox").Text = mapTo;
                     Harness.Call(mapping, "buttonOK_Click", null, EventArgs.Empty);
                 }
                 else if (step == 3 && mapping == null)
@@ -87,7 +88,7 @@ namespace IxroVio.Tests
                 else if (step == 4 && Harness.Get<Button>(migrate, "buttonMigration").Text == "Completed" && Harness.Get<Button>(migrate, "buttonCancel").Text == "Exit")
                 {
                     step = 5;
-                    tokenLabel = Harness.Get<Label>(migrate, "labelTokan").Text;
+                    seen[1] = Harness.Get<Label>(migrate, "labelTokan").Text;
                     migrate.Close();
                 }
             };
@@ -99,26 +100,82 @@ namespace IxroVio.Tests
             finally
             {
                 timer.Stop();
+            }
+            Assert.Equal(5, step);
+            return seen;
+        }
+
+        [Fact]
+        public void ImportNowPutsEveryCheckedFolderIntoTheMappedMailbox()
+        {
+            string store = NewStore();
+            string local = Harness.TempDir();
+            string savedLocal = Environment.GetEnvironmentVariable("LOCALAPPDATA");
+            Environment.SetEnvironmentVariable("LOCALAPPDATA", local);
+            var form = Harness.NewMainForm();
+            string[] seen;
+            try
+            {
+                Harness.OpenSample(form);
+                seen = RunOffice365(form, "bob@contoso.example");
+            }
+            finally
+            {
                 form.Close();
+                Environment.SetEnvironmentVariable("LOCALAPPDATA", savedLocal);
             }
 
-            Assert.Equal(5, step);
-            Assert.Equal("sample@contoso.example", autoMatched);
-            Assert.Contains("Tokan Expire Time", tokenLabel);
+            Assert.Equal("sample@contoso.example", seen[0]);
+            Assert.Contains("Tokan Expire Time", seen[1]);
             string bob = Path.Combine(store, "bob@contoso.example");
             Assert.False(Directory.Exists(Path.Combine(store, "sample@contoso.example")));
             var inbox = Directory.GetFiles(Path.Combine(bob, "Inbox"), "*.eml").Select(f => MimeKit.MimeMessage.Load(f)).ToList();
+            Assert.Equal(4, inbox.Count);
             var budget = inbox.Single(m => m.Subject == "Budget 2024 attached");
-            Assert.Contains("Carol Diaz", budget.From.ToString());
+            Assert.StartsWith("Carol Diaz", budget.Headers[MimeKit.HeaderId.From]);
             Assert.Contains("Item,Q1,Q2,Q3,Q4", new StreamReader(((MimeKit.MimePart)budget.Attachments.Single(a => ((MimeKit.MimePart)a).FileName == "budget-2024.csv")).Content.Open()).ReadToEnd());
-            Assert.Contains(inbox, m => m.Subject == "Project kickoff on Monday" && (m.TextBody ?? m.HtmlBody).Contains("kickoff for the migration project"));
+            Assert.Contains(inbox, m => m.Subject == "Project kickoff on Monday" && (m.TextBody + m.HtmlBody).Contains("kickoff for the migration project"));
             Assert.Single(Directory.GetFiles(Path.Combine(bob, "Sent"), "*.eml"));
             Assert.Equal(2, Directory.GetFiles(Path.Combine(bob, "Projects", "2024"), "*.eml").Length);
             Assert.Contains(Directory.GetFiles(Path.Combine(bob, "Calendar"), "*.ics"), f => File.ReadAllText(f).Contains("SUMMARY:Migration kickoff"));
             Assert.Contains(Directory.GetFiles(Path.Combine(bob, "Contacts"), "*.xml"), f => File.ReadAllText(f).Contains("Acme Ltd"));
+            Assert.Contains("Collect mailbox sizes", File.ReadAllText(Directory.GetFiles(Path.Combine(bob, "Alarms"), "*.xml").Single()));
             string logs = Path.Combine(local, "_nsfLogs", "o365+sample+bob@contoso.example");
             Assert.Contains("Budget 2024 attached", File.ReadAllText(Path.Combine(logs, "Inbox.csv")));
             Assert.True(File.Exists(Path.Combine(logs, "Projects", "2024.csv")));
+        }
+
+        /// <summary>
+        /// An appointment's ICS text is uploaded as it is; when the service does not take it, the
+        /// appointment goes from its MapiCalendar instead.
+        /// </summary>
+        [Fact]
+        public void AppointmentIcsTheServiceRefusesIsUploadedFromTheMapiCalendar()
+        {
+            string store = NewStore();
+            string nsf = Path.Combine(Harness.TempDir(), "cal.nsf");
+            File.WriteAllText(nsf, "<database><view name='($Calendar)' folder='false'>"
+                + "<document><item name='Form'><text>Appointment</text></item><item name='Subject'><text>Broken ICS</text></item>"
+                + "<item name='STARTDATETIME'><datetime>2024-05-02T09:00:00</datetime></item><item name='EndDateTime'><datetime>2024-05-02T10:00:00</datetime></item>"
+                + "<item name='$ICAL_ORIG_STREAM_STALE'><text>BEGIN:VCALENDAR\nEND:VCALENDAR</text></item></document>"
+                + "<document><item name='Form'><text>Appointment</text></item><item name='Subject'><text>Good ICS</text></item>"
+                + "<item name='$ICAL_ORIG_STREAM_STALE'><text>BEGIN:VCALENDAR\nBEGIN:VEVENT\nUID:good-ics-1\nSUMMARY:Good ICS\nEND:VEVENT\nEND:VCALENDAR</text></item></document>"
+                + "</view></database>");
+            var form = Harness.NewMainForm();
+            try
+            {
+                Harness.OpenSample(form, nsf);
+                RunOffice365(form, null);
+            }
+            finally
+            {
+                form.Close();
+            }
+
+            var ics = Directory.GetFiles(Path.Combine(store, "admin@contoso.example", "Calendar"), "*.ics").Select(File.ReadAllText).ToList();
+            Assert.Equal(2, ics.Count);
+            Assert.Contains(ics, t => t.Contains("SUMMARY:Broken ICS") && t.Contains("DTSTART:20240502T090000Z"));
+            Assert.Contains(ics, t => t.Contains("UID:good-ics-1"));
         }
 
         [Fact]
@@ -142,6 +199,32 @@ namespace IxroVio.Tests
 
             service.Credentials = new OAuthCredentials("");
             Assert.Null(lib.InitFolderPathID("Inbox", ""));
+        }
+
+        [Fact]
+        public void RefusedSignInSaysWhyAndKeepsTheLoginOpen()
+        {
+            var login = new EWS_Office365Login { isOffice365 = true, _access_paramiter = new AccessParameters() };
+            login.Show();
+            try
+            {
+                Harness.Call(FillLogin(login, "bo@contoso.example", ""), "buttonSignIn_Click", null, EventArgs.Empty);
+                Assert.StartsWith("Please enter", Harness.Get<Label>(login, "labelStatus").Text);
+
+                Harness.Call(FillLogin(login, "bo", "secret"), "buttonSignIn_Click", null, EventArgs.Empty);
+                Assert.StartsWith("Sign in failed:", Harness.Get<Label>(login, "labelStatus").Text);
+                Assert.True(login.Visible);
+                Assert.Null(login.exservices);
+                Assert.False(login.connecting_thread);
+            }
+            finally
+            {
+                login.Close();
+            }
+
+            var access = new AccessParameters { username = "bo@contoso.example", password = "", enterprise_client_id = ClientId, enterprise_tenant_id = "common" };
+            var refused = Assert.ThrowsAny<MsalException>(() => access.GetAccessToken(access).GetAwaiter().GetResult());
+            Assert.Contains("AADSTS50126", refused.Message);
         }
     }
 }

@@ -39,9 +39,8 @@ namespace vsoftware_comman_api
             // 
             this.columnSource.HeaderText = "Source Folder";
             this.columnSource.ReadOnly = true;
-            this.columnSource.Width = 220;
             this.columnDestination.HeaderText = "Destination Folder";
-            this.columnDestination.Width = 220;
+            this.dataGridView1.AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.Fill;
             this.dataGridView1.Columns.AddRange(new DataGridViewColumn[] { this.columnSource, this.columnDestination });
             this.dataGridView1.AllowUserToAddRows = false;
             this.dataGridView1.AllowUserToDeleteRows = false;

@@ -24,12 +24,6 @@ namespace Microsoft.Exchange.WebServices.Data
         SendToNone
     }
 
-    public enum BodyType
-    {
-        HTML,
-        Text
-    }
-
     public enum EmailAddressKey
     {
         EmailAddress1,
@@ -251,23 +245,6 @@ namespace Microsoft.Exchange.WebServices.Data
         public byte[] Content { get; set; }
     }
 
-    public class MessageBody
-    {
-        public MessageBody(BodyType bodyType, string text)
-        {
-            BodyType = bodyType;
-            Text = text;
-        }
-
-        public BodyType BodyType { get; set; }
-        public string Text { get; set; }
-
-        public static implicit operator MessageBody(string text)
-        {
-            return new MessageBody(BodyType.HTML, text);
-        }
-    }
-
     /// <summary>
     /// An item keeps its properties by name; one the server cannot take as MIME is stored as XML of them.
     /// </summary>
@@ -283,7 +260,7 @@ namespace Microsoft.Exchange.WebServices.Data
         public ExchangeService Service { get; private set; }
         public ItemId Id { get; private set; }
         public MimeContent MimeContent { get; set; }
-        public MessageBody Body { get; set; }
+        public string Body { get { return Get("Body"); } set { Set("Body", value); } }
         public string ItemClass { get { return Get("ItemClass"); } set { Set("ItemClass", value); } }
         public string Subject { get { return Get("Subject"); } set { Set("Subject", value); } }
 
@@ -324,10 +301,6 @@ namespace Microsoft.Exchange.WebServices.Data
         {
             extension = ".xml";
             var element = new XElement(GetType().Name, properties.Where(p => p.Value != null).Select(p => new XElement(p.Key, p.Value)));
-            if (Body != null)
-            {
-                element.Add(new XElement("Body", new XAttribute("BodyType", Body.BodyType), Body.Text));
-            }
             return Encoding.UTF8.GetBytes(element.ToString());
         }
     }
@@ -410,7 +383,7 @@ namespace Microsoft.Exchange.WebServices.Data
             ics.Append("DTEND:" + End.ToUniversalTime().ToString("yyyyMMdd'T'HHmmss'Z'") + "\r\n");
             ics.Append("SUMMARY:" + IcsText(Subject) + "\r\n");
             ics.Append("LOCATION:" + IcsText(Location) + "\r\n");
-            ics.Append("DESCRIPTION:" + IcsText(Body != null ? Body.Text : null) + "\r\n");
+            ics.Append("DESCRIPTION:" + IcsText(Body) + "\r\n");
             foreach (var attendee in RequiredAttendees)
             {
                 ics.Append("ATTENDEE;CN=\"" + (attendee.Name ?? "").Replace("\"", "") + "\":mailto:" + attendee.Address + "\r\n");
