@@ -93,7 +93,7 @@ namespace IxroVio
                         {
                             if (File.Exists(file))
                             {
-                                // The file opens in whatever program Windows associates with its
+                                // The file opens in whatever program the desktop associates with its
                                 // type.
                                 Process.Start("xdg-open", "\"" + file + "\"");
                             }

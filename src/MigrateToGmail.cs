@@ -1025,7 +1025,7 @@ namespace IxroVio
         {
             if (System.IO.Directory.Exists(_logDirectory))
             {
-                System.Diagnostics.Process.Start(_logDirectory);
+                System.Diagnostics.Process.Start("xdg-open", "\"" + _logDirectory + "\"");
             }
         }
         private void checkBoxMappingFolder_CheckedChanged(object sender, EventArgs e)

@@ -1249,8 +1249,9 @@ namespace IxroVio
                                                                                                         }
                                                                                                         // Appointments are matched without regard to case,
                                                                                                         // and so is any class containing "meeting". Tasks
-                                                                                                        // and sticky notes are matched only on the exact
-                                                                                                        // text "IPF.Task" and "IPF.StickyNote". Every other
+                                                                                                        // are matched on "IPF.Task" or "IPM.Task" (the class
+                                                                                                        // CreateMapiMessage gives them), sticky notes only on
+                                                                                                        // the exact text "IPF.StickyNote". Every other
                                                                                                         // class, including an empty one, goes to the mail
                                                                                                         // import.
                                                                                                         if (mapiMessage.MessageClass.ToLower() == "ipm.appointment" || mapiMessage.MessageClass.ToLower() == "ipf.appointment" || mapiMessage.MessageClass.ToLower().Contains("meeting"))
@@ -1259,10 +1260,9 @@ namespace IxroVio
                                                                                                             {
                                                                                                                 // Each item kind keeps its own target folder on
                                                                                                                 // o365_Lib, set from the first folder that item kind
-                                                                                                                // meets. o365_Lib is rebuilt for each source file,
-                                                                                                                // so these folders last for one source file. A later
-                                                                                                                // folder of the same file reuses the first one
-                                                                                                                // instead of taking its own CurrentFolder.
+                                                                                                                // meets. InitFolderPathID lets them go when the next
+                                                                                                                // folder starts, so each folder's items go to its
+                                                                                                                // own CurrentFolder.
                                                                                                                 if (o365_Lib.EWS_CalendarCurrentFolder == null)
                                                                                                                 {
                                                                                                                     o365_Lib.EWS_CalendarCurrentFolder = CurrentFolder;
@@ -1319,8 +1319,6 @@ namespace IxroVio
 
                                                                                                             }
                                                                                                         }
-                                                                                                        // Mended: CreateMapiMessage gives tasks the class "IPM.Task", which only "IPF.Task" was matched
-                                                                                                        // against, so every task was uploaded as a mail.
                                                                                                         else if (mapiMessage.MessageClass == "IPF.Task" || mapiMessage.MessageClass == "IPM.Task")
                                                                                                         {
                                                                                                             try
@@ -1369,9 +1367,7 @@ namespace IxroVio
                                                                                                         }
                                                                                                         else
                                                                                                         {
-                                                                                                            // Mended: mail goes to its own folder's CurrentFolder; keeping the first one put the mail of every
-                                                                                                            // later folder (Sent, Projects\2024, ...) into the first folder.
-                                                                                                            if (o365_Lib.EWS_CurrentFolder != CurrentFolder)
+                                                                                                            if (o365_Lib.EWS_CurrentFolder == null)
                                                                                                             {
                                                                                                                 o365_Lib.EWS_CurrentFolder = CurrentFolder;
                                                                                                             }
@@ -1753,13 +1749,13 @@ namespace IxroVio
         {
             if (System.IO.Directory.Exists(_logDirectory))
             {
-                System.Diagnostics.Process.Start(_logDirectory);
+                System.Diagnostics.Process.Start("xdg-open", "\"" + _logDirectory + "\"");
             }
         }
 
         private void button2_Click(object sender, EventArgs e)
         {
-            System.Diagnostics.Process.Start("https://www.vendor.example/setting/disable-ews-throttling-in-exchange-online.html");
+            System.Diagnostics.Process.Start("xdg-open", "https://www.vendor.example/setting/disable-ews-throttling-in-exchange-online.html");
         }
 
         protected override void Dispose(bool disposing)

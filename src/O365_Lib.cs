@@ -43,6 +43,8 @@ namespace IxroVio
             {
                 currentmailbox = mailbox;
             }
+            // A new folder starts: the items of the one before it no longer go to its folders.
+            EWS_CurrentFolder = EWS_CalendarCurrentFolder = EWS_ContactCurrentFolder = EWS_TaskCurrentFolder = EWS_NotesCurrentFolder = null;
             try
             {
                 Folder currentFolder = null;
@@ -62,77 +64,32 @@ namespace IxroVio
             }
             catch (Exception ex)
             {
-                Console.WriteLine(ex.Message);
                 return null;
             }
         }
 
         /// <summary>
-        /// Uploads the message as MIME: sender, recipients, subject, date, text and HTML bodies and attachments.
+        /// Uploads the message as the EML that MapiMessage.Save writes.
         /// </summary>
         public string ImportMailItems(FolderId folderId, MapiMessage message)
         {
+            string emlFile = Path.GetTempFileName();
             try
             {
-                var mime = new MimeKit.MimeMessage();
-                mime.From.Add(Address(message.SenderName, message.SenderEmailAddress));
-                foreach (MapiRecipient recipient in message.Recipients)
-                {
-                    var address = Address(recipient.DisplayName, recipient.EmailAddress);
-                    if (recipient.RecipientType == MapiRecipientType.MAPI_CC)
-                    {
-                        mime.Cc.Add(address);
-                    }
-                    else if (recipient.RecipientType == MapiRecipientType.MAPI_BCC)
-                    {
-                        mime.Bcc.Add(address);
-                    }
-                    else
-                    {
-                        mime.To.Add(address);
-                    }
-                }
-                mime.Subject = message.Subject ?? "";
-                var date = message.ClientSubmitTime != DateTime.MinValue ? message.ClientSubmitTime : message.DeliveryTime;
-                if (date != DateTime.MinValue)
-                {
-                    mime.Date = date;
-                }
-                var body = new MimeKit.BodyBuilder();
-                body.TextBody = message.Body;
-                body.HtmlBody = message.BodyHtml;
-                foreach (MapiAttachment attachment in message.Attachments)
-                {
-                    body.Attachments.Add(attachment.LongFileName ?? attachment.FileName ?? attachment.DisplayName, attachment.BinaryData);
-                }
-                mime.Body = body.ToMessageBody();
-                using (var stream = new MemoryStream())
-                {
-                    mime.WriteTo(stream);
-                    EmailMessage email = new EmailMessage(exservices);
-                    email.MimeContent = new MimeContent("UTF-8", stream.ToArray());
-                    email.Save(folderId);
-                }
+                message.Save(emlFile, Aspose.Email.SaveOptions.DefaultEml);
+                EmailMessage email = new EmailMessage(exservices);
+                email.MimeContent = new MimeContent("UTF-8", File.ReadAllBytes(emlFile));
+                email.Save(folderId);
                 return "success";
             }
             catch (Exception ex)
             {
                 return "error -- " + ex.Message;
             }
-        }
-
-        /// <summary>
-        /// A Notes name that is not an e-mail address (such as "CN=Bo Li/O=Acme") is kept as the display name.
-        /// </summary>
-        private static MimeKit.MailboxAddress Address(string name, string address)
-        {
-            MimeKit.MailboxAddress mailboxAddress;
-            if (MimeKit.MailboxAddress.TryParse(address ?? "", out mailboxAddress))
+            finally
             {
-                mailboxAddress.Name = string.IsNullOrEmpty(name) ? mailboxAddress.Name : name;
-                return mailboxAddress;
+                File.Delete(emlFile);
             }
-            return new MimeKit.MailboxAddress(string.IsNullOrEmpty(name) ? address : name, "");
         }
 
         public string ImportAppointmentItems(FolderId folderId, string icsContent)
@@ -146,7 +103,6 @@ namespace IxroVio
             }
             catch (Exception ex)
             {
-                Console.WriteLine(ex.Message);
                 return "fail";
             }
         }

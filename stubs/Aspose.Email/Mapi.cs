@@ -370,7 +370,14 @@ namespace Aspose.Email.Mapi
     [Serializable]
     public class MapiContactNamePropertySet
     {
-        public string DisplayName { get; set; }
+        private string displayName;
+
+        // Unless set, the name shown for a contact is made of its given name and surname.
+        public string DisplayName
+        {
+            get { return displayName ?? string.Join(" ", new[] { GivenName, Surname }.Where(part => !string.IsNullOrEmpty(part))); }
+            set { displayName = value; }
+        }
         public string Initials { get; set; }
         public string Nickname { get; set; }
         public string GivenName { get; set; }
