@@ -1,19 +1,22 @@
 #!/bin/bash
 # Builds the program, every stand-in and the tests, then runs the tests under Xvfb.
-set -o pipefail
 cd "$(dirname "$0")"
 dotnet build tests/IxroVio.Tests.csproj -nologo -v q || exit 1
 export MONO_IOMAP=all LOCALAPPDATA="${LOCALAPPDATA:-$HOME/.local/share}"
 mkdir -p "$LOCALAPPDATA"
 runner=~/.nuget/packages/xunit.runner.console/2.9.3/tools/net472/xunit.console.exe
+out=$(mktemp -d)
 cd tests/bin/Debug/net48
-xvfb-run -a mono "$runner" IxroVio.Tests.dll -parallel none "$@" | tee /tmp/ixrovio-tests.log
-status=$?
-line=$(grep -E "Total: [0-9]+" /tmp/ixrovio-tests.log | tail -1)
-total=$(echo "$line" | sed -E 's/.*Total: ([0-9]+).*/\1/')
-errors=$(echo "$line" | sed -E 's/.*Errors: ([0-9]+).*/\1/')
-failed=$(echo "$line" | sed -E 's/.*Failed: ([0-9]+).*/\1/')
-skipped=$(echo "$line" | sed -E 's/.*Skipped: ([0-9]+).*/\1/')
-[ -z "$line" ] && { echo "0 passed, 1 failed"; exit 1; }
-echo "$((total - failed - skipped)) passed, $((failed + errors)) failed"
-exit $status
+xvfb-run -a mono "$runner" IxroVio.Tests.dll -parallel none -xml "$out/results.xml" "$@" 2>&1 | tee "$out/log"
+# The summary comes from the runner's XML, which is written even when Mono stumbles while
+# shutting the runner down.
+total=$(grep -oE '<assembly [^>]*' "$out/results.xml" 2>/dev/null | grep -oE ' total="[0-9]+"' | grep -oE '[0-9]+')
+failed=$(grep -oE '<assembly [^>]*' "$out/results.xml" 2>/dev/null | grep -oE ' failed="[0-9]+"' | grep -oE '[0-9]+')
+passed=$(grep -oE '<assembly [^>]*' "$out/results.xml" 2>/dev/null | grep -oE ' passed="[0-9]+"' | grep -oE '[0-9]+')
+errors=$(grep -oE '<assembly [^>]*' "$out/results.xml" 2>/dev/null | grep -oE ' errors="[0-9]+"' | grep -oE '[0-9]+')
+if [ -z "$total" ] || [ "$total" = 0 ]; then
+    echo "0 passed, 1 failed"
+    exit 1
+fi
+echo "$passed passed, $((failed + errors)) failed"
+[ "$failed" = 0 ] && [ "$errors" = 0 ]
