@@ -7,13 +7,12 @@ mkdir -p "$LOCALAPPDATA"
 runner=~/.nuget/packages/xunit.runner.console/2.9.3/tools/net472/xunit.console.exe
 out=$(mktemp -d)
 cd tests/bin/Debug/net48
-xvfb-run -a mono "$runner" IxroVio.Tests.dll -parallel none -xml "$out/results.xml" "$@" 2>&1 | tee "$out/log"
+xvfb-run -a mono "$runner" IxroVio.Tests.dll -parallel none -xml "$out/results.xml" "$@" 2>&1
 # The summary comes from the runner's XML, which is written even when Mono stumbles while
 # shutting the runner down.
-total=$(grep -oE '<assembly [^>]*' "$out/results.xml" 2>/dev/null | grep -oE ' total="[0-9]+"' | grep -oE '[0-9]+')
-failed=$(grep -oE '<assembly [^>]*' "$out/results.xml" 2>/dev/null | grep -oE ' failed="[0-9]+"' | grep -oE '[0-9]+')
-passed=$(grep -oE '<assembly [^>]*' "$out/results.xml" 2>/dev/null | grep -oE ' passed="[0-9]+"' | grep -oE '[0-9]+')
-errors=$(grep -oE '<assembly [^>]*' "$out/results.xml" 2>/dev/null | grep -oE ' errors="[0-9]+"' | grep -oE '[0-9]+')
+attrs=$(grep -oE '<assembly [^>]*' "$out/results.xml" 2>/dev/null)
+count() { echo "$attrs" | grep -oE " $1=\"[0-9]+\"" | grep -oE '[0-9]+'; }
+total=$(count total) failed=$(count failed) passed=$(count passed) errors=$(count errors)
 if [ -z "$total" ] || [ "$total" = 0 ]; then
     echo "0 passed, 1 failed"
     exit 1

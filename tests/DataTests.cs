@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Runtime.ExceptionServices;
 using System.Windows.Forms;
 using vsoftware_comman_api;
 using Xunit;
@@ -12,49 +11,6 @@ namespace IxroVio.Tests
     /// <summary>Issue 8 (CN-to-SMTP table) and issue 9 (folder mapping).</summary>
     public class DataTests
     {
-        /// <summary>
-        /// Runs open (which shows a modal T) and, once the T is shown, act on it; the dialog is
-        /// closed afterwards if act left it open, and a failure in act is thrown here.
-        /// </summary>
-        internal static void WithDialog<T>(Action open, Action<T> act) where T : Form
-        {
-            Exception failure = null;
-            var timer = new Timer { Interval = 50 };
-            timer.Tick += (s, e) =>
-            {
-                var dialog = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible);
-                if (dialog == null)
-                {
-                    return;
-                }
-                timer.Stop();
-                try
-                {
-                    act(dialog);
-                }
-                catch (Exception ex)
-                {
-                    failure = ex;
-                }
-                if (!dialog.IsDisposed && dialog.Visible)
-                {
-                    dialog.Close();
-                }
-            };
-            timer.Start();
-            open();
-            timer.Dispose();
-            if (failure != null)
-            {
-                ExceptionDispatchInfo.Capture(failure).Throw();
-            }
-        }
-
-        internal static void Click(object form, string button)
-        {
-            Harness.Call(form, button + "_Click", null, EventArgs.Empty);
-        }
-
         [Fact]
         public void RowSavedThroughTheFormTranslatesAnnLeeOnExport()
         {
@@ -67,12 +23,12 @@ namespace IxroVio.Tests
                     sqldata = Harness.Get<SQLData>(form, "sqldata"),
                     sourceFileListData = Harness.Get<List<sourceFileList>>(form, "sourceFileListData")
                 };
-                WithDialog<SMTPConfigration>(() => Harness.Call(gmail, "linkLabel4_LinkClicked", null, null), dialog =>
+                Harness.WithDialog<SMTPConfigration>(() => Harness.Call(gmail, "linkLabel4_LinkClicked", null, null), dialog =>
                 {
                     var grid = Harness.Get<DataGridView>(dialog, "dataGridView1");
                     grid.Rows.Clear();
                     grid.Rows.Add("CN=Ann Lee/O=Acme", "ann.lee@example.com");
-                    Click(dialog, "buttonSave");
+                    Harness.Call(dialog, "buttonSave_Click", null, EventArgs.Empty);
                 });
                 Assert.Equal("ann.lee@example.com", Assert.Single(gmail.nscnList).smtp_address);
 
@@ -119,11 +75,11 @@ namespace IxroVio.Tests
             {
                 Harness.OpenSample(form);
                 var gmail = new MigrateToGmail { sourceFileListData = Harness.Get<List<sourceFileList>>(form, "sourceFileListData") };
-                WithDialog<FolderMappingReplace>(() => Harness.Get<CheckBox>(gmail, "checkBoxMappingFolder").Checked = true, dialog =>
+                Harness.WithDialog<FolderMappingReplace>(() => Harness.Get<CheckBox>(gmail, "checkBoxMappingFolder").Checked = true, dialog =>
                 {
                     var row = Harness.Get<DataGridView>(dialog, "dataGridView1").Rows.Cast<DataGridViewRow>().First(r => (string)r.Cells[0].Value == "($Inbox)");
                     row.Cells[1].Value = "Old Inbox";
-                    Click(dialog, "buttonOK");
+                    Harness.Call(dialog, "buttonOK_Click", null, EventArgs.Empty);
                 });
                 Assert.Equal("Old Inbox", Harness.Call(gmail, "getFolderPath", "($Inbox)"));
             }
@@ -139,10 +95,10 @@ namespace IxroVio.Tests
             string ini = Path.Combine(Harness.TempDir(), "FolderMapping.ini");
             var first = new List<MappingFolderReplace> { new MappingFolderReplace { source_folder = "($Inbox)", destination_folder = "Inbox" }, new MappingFolderReplace { source_folder = "2024", destination_folder = "2024" } };
             var dialog1 = new FolderMappingReplace { _mappingFolders = first, MappingPath = ini };
-            WithDialog<FolderMappingReplace>(() => dialog1.ShowDialog(), dialog =>
+            Harness.WithDialog<FolderMappingReplace>(() => dialog1.ShowDialog(), dialog =>
             {
                 Harness.Get<DataGridView>(dialog, "dataGridView1").Rows[0].Cells[1].Value = "Old Inbox";
-                Click(dialog, "buttonOK");
+                Harness.Call(dialog, "buttonOK_Click", null, EventArgs.Empty);
             });
             Assert.Equal(new[] { "($Inbox)=Old Inbox", "2024=2024" }, File.ReadAllLines(ini));
             Assert.Equal("Old Inbox", first[0].destination_folder);
@@ -150,10 +106,10 @@ namespace IxroVio.Tests
             var second = new List<MappingFolderReplace> { new MappingFolderReplace { source_folder = "($Inbox)", destination_folder = "Inbox" } };
             var dialog2 = new FolderMappingReplace { _mappingFolders = second, MappingPath = ini };
             string shown = null;
-            WithDialog<FolderMappingReplace>(() => dialog2.ShowDialog(), dialog =>
+            Harness.WithDialog<FolderMappingReplace>(() => dialog2.ShowDialog(), dialog =>
             {
                 shown = (string)Harness.Get<DataGridView>(dialog, "dataGridView1").Rows[0].Cells[1].Value;
-                Click(dialog, "buttonCancel");
+                Harness.Call(dialog, "buttonCancel_Click", null, EventArgs.Empty);
             });
             Assert.Equal("Old Inbox", shown);
             Assert.Equal("Inbox", second[0].destination_folder);

@@ -17,12 +17,12 @@ namespace IxroVio.Tests
         internal static string[] ExportChecked(global::IxroVio.IxroVio form, bool translate)
         {
             string destination = Harness.TempDir();
-            DataTests.WithDialog<ExportData>(() => Harness.Call(form, "toolStripButton2_Click", null, EventArgs.Empty), dialog =>
+            Harness.WithDialog<ExportData>(() => Harness.Call(form, "toolStripButton2_Click", null, EventArgs.Empty), dialog =>
             {
                 Harness.Get<TextBox>(dialog, "textBoxDestination").Text = destination;
                 Harness.Get<CheckBox>(dialog, "checkBoxCNAddress").Checked = translate;
                 var export = Harness.Get<Button>(dialog, "buttonExport");
-                DataTests.Click(dialog, "buttonExport");
+                Harness.Call(dialog, "buttonExport_Click", null, EventArgs.Empty);
                 var until = DateTime.Now.AddSeconds(60);
                 while (!export.Enabled && DateTime.Now < until)
                 {

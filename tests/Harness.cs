@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
+using System.Runtime.ExceptionServices;
 using System.Windows.Forms;
 using vsoftware_comman_api;
 
@@ -68,6 +70,60 @@ namespace IxroVio.Tests
             Get<TreeView>(form, "treeView1").Nodes.Clear();
             Call(form, "bw_DoWork", new Progress());
             Application.DoEvents();
+        }
+
+        /// <summary>
+        /// Runs action, which shows modal windows, while tick runs on this thread every interval
+        /// milliseconds to drive them.
+        /// </summary>
+        public static void WhileTicking(Action action, Action tick, int interval = 100)
+        {
+            var timer = new Timer { Interval = interval };
+            timer.Tick += (s, e) => tick();
+            timer.Start();
+            try
+            {
+                action();
+            }
+            finally
+            {
+                timer.Dispose();
+            }
+        }
+
+        /// <summary>
+        /// Runs open (which shows a modal T) and, once the T is shown, act on it; the dialog is
+        /// closed afterwards if act left it open, and a failure in act is thrown here.
+        /// </summary>
+        public static void WithDialog<T>(Action open, Action<T> act) where T : Form
+        {
+            Exception failure = null;
+            bool done = false;
+            WhileTicking(open, () =>
+            {
+                var dialog = done ? null : Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible);
+                if (dialog == null)
+                {
+                    return;
+                }
+                done = true;
+                try
+                {
+                    act(dialog);
+                }
+                catch (Exception ex)
+                {
+                    failure = ex;
+                }
+                if (!dialog.IsDisposed && dialog.Visible)
+                {
+                    dialog.Close();
+                }
+            }, 50);
+            if (failure != null)
+            {
+                ExceptionDispatchInfo.Capture(failure).Throw();
+            }
         }
 
         public static object Call(object target, string method, params object[] args)

@@ -54,8 +54,7 @@ namespace IxroVio.Tests
         static void MigrateFromToolbar(global::IxroVio.IxroVio form, string account, bool ignoreUploaded)
         {
             var handled = new List<Form>();
-            var timer = new Timer { Interval = 100 };
-            timer.Tick += (s, e) =>
+            Harness.WhileTicking(() => Harness.Call(form, "toolStripButton7_Click", null, EventArgs.Empty), () =>
             {
                 foreach (Form open in Application.OpenForms.Cast<Form>().ToList())
                 {
@@ -82,10 +81,7 @@ namespace IxroVio.Tests
                         Harness.Call(migrate, "button1_Click", null, EventArgs.Empty);
                     }
                 }
-            };
-            timer.Start();
-            Harness.Call(form, "toolStripButton7_Click", null, EventArgs.Empty);
-            timer.Stop();
+            });
         }
 
         [Fact]

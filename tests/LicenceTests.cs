@@ -29,8 +29,7 @@ namespace IxroVio.Tests
                 // Answers the key dialog with a key, then closes the refusal it leads to.
                 var before = Application.OpenForms.Cast<Form>().ToList();
                 var seen = new List<string>();
-                var timer = new Timer { Interval = 100 };
-                timer.Tick += (s, e) =>
+                Harness.WhileTicking(() => Harness.Call(form, "toolStripButton4_Click", null, EventArgs.Empty), () =>
                 {
                     foreach (Form open in Application.OpenForms.Cast<Form>().Except(before).ToList())
                     {
@@ -46,10 +45,7 @@ namespace IxroVio.Tests
                             open.Close();
                         }
                     }
-                };
-                timer.Start();
-                Harness.Call(form, "toolStripButton4_Click", null, EventArgs.Empty);
-                timer.Stop();
+                });
 
                 Assert.Equal(new[] { "key", "message" }, seen);
                 Assert.False(Harness.Get<vsoftware_comman_api.LicenseLib>(form, "_licenseLib").software_status);

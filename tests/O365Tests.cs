@@ -44,8 +44,7 @@ namespace IxroVio.Tests
             int step = 0;
             string[] seen = new string[2];
             var clock = Stopwatch.StartNew();
-            var timer = new Timer { Interval = 100 };
-            timer.Tick += (s, e) =>
+            Harness.WhileTicking(() => Harness.Call(form, "toolStripButton6_Click", null, EventArgs.Empty), () =>
             {
                 var open = Application.OpenForms.Cast<Form>().ToList();
                 var login = open.OfType<EWS_Office365Login>().FirstOrDefault();
@@ -53,7 +52,6 @@ namespace IxroVio.Tests
                 var mapping = open.OfType<EWS_Mapping>().FirstOrDefault();
                 if (clock.Elapsed.TotalSeconds > 120)
                 {
-                    timer.Stop();
                     open.Where(f => f != form).ToList().ForEach(f => f.Close());
                 }
                 else if (step == 0 && login != null)
@@ -91,16 +89,7 @@ namespace IxroVio.Tests
                     seen[1] = Harness.Get<Label>(migrate, "labelTokan").Text;
                     migrate.Close();
                 }
-            };
-            timer.Start();
-            try
-            {
-                Harness.Call(form, "toolStripButton6_Click", null, EventArgs.Empty);
-            }
-            finally
-            {
-                timer.Stop();
-            }
+            });
             Assert.Equal(5, step);
             return seen;
         }

@@ -23,8 +23,7 @@ namespace IxroVio.Tests
         static List<string> DismissingMessages(Action action)
         {
             var texts = new List<string>();
-            var timer = new Timer { Interval = 200 };
-            timer.Tick += (s, e) =>
+            Harness.WhileTicking(action, () =>
             {
                 foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
                 {
@@ -34,16 +33,7 @@ namespace IxroVio.Tests
                         f.Close();
                     }
                 }
-            };
-            timer.Start();
-            try
-            {
-                action();
-            }
-            finally
-            {
-                timer.Stop();
-            }
+            }, 200);
             return texts;
         }
 
