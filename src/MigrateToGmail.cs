@@ -456,15 +456,15 @@ namespace IxroVio
                 {
 
                 }
-                // Store-root labels are removed first; the path is then rebuilt through
-                // PathCombine, which drops any empty segments left behind by that removal.
+                // Store-root labels are removed first; the path is then rebuilt from its
+                // non-empty segments joined with "\", which drops any empty segments left
+                // behind by that removal.
                 folderPath = folderPath.Replace("Top of Personal Folders", "");
                 folderPath = folderPath.Replace("Top of Information Store", "");
                 var ss = folderPath.Split(new String[] { @"\" }, StringSplitOptions.RemoveEmptyEntries);
                 var target = "";
                 foreach (var f in ss)
                 {
-                    // Mended: joined with "\" as on Windows; Path.Combine joins with "/" under Mono, which CreateFolder turns into a space.
                     target = string.IsNullOrEmpty(target) ? f : target + "\\" + f;
                 }
                 return target;
@@ -723,11 +723,11 @@ namespace IxroVio
                                                                         {
                                                                             // GetNthEntry is called with the same i that the log
                                                                             // uses. For i = 0 or i = counter, the call may
-                                                                            // return nothing, and the catch below quietly passes
-                                                                            // over that index.
+                                                                            // return nothing. CreateMapiMessage still gives a
+                                                                            // message then, so the entry itself is checked and
+                                                                            // that index is passed over.
                                                                             Domino.NotesViewEntry notesViewEntry = entryCollection.GetNthEntry(i);
                                                                             Aspose.Email.Mapi.MapiMessage message = notesMailItems.CreateMapiMessage(notesViewEntry);
-                                                                            // Mended: entries are 1-based, so i = 0 has no entry; CreateMapiMessage(null) gives an empty message that was appended.
                                                                             if (message != null && notesViewEntry != null)
                                                                             {
                                                                                 var rs = ImportMailItems(message);

@@ -1227,7 +1227,10 @@ namespace IxroVio
 
 
 
-                                                                                        // Mended: entries are 1-based, so ii = 0 has no entry; CreateMapiMessage(null) gave an empty message that was uploaded.
+                                                                                        // Positions start at 1, so for ii = 0 GetNthEntry
+                                                                                        // returns nothing. CreateMapiMessage still gives a
+                                                                                        // message then, so the entry itself is checked and
+                                                                                        // that position is passed over.
                                                                                         if (mapiMessage != null && viewe != null)
                                                                                         {
                                                                                             var MessageStatus = "";
