@@ -873,73 +873,74 @@ namespace IxroVio
                 TreeNode[] nodes = RootNode.Nodes.Find(subPathAgg, true);
                 if (nodes.Length == 0)
                 {
-                    // The icon depends only on the exact segment text. A segment that carries a
-                    // count, such as "Inbox(12)", falls through to image 0.
-                    if (subPath == "Notes Database")
+                    // The icon and the folder class depend on the segment text without the
+                    // count that a shown name carries, so "Inbox(12)" is matched as "Inbox".
+                    string folderName = System.Text.RegularExpressions.Regex.Replace(subPath, @"\(\d+\)$", "");
+                    if (folderName == "Notes Database")
                     {
                         imageIndex = 0;
                     }
-                    else if (subPath == "Trash")
+                    else if (folderName == "Trash")
                     {
                         imageIndex = 5;
                     }
-                    else if (subPath == "Sent")
+                    else if (folderName == "Sent")
                     {
                         imageIndex = 12;
                     }
-                    else if (subPath == "Meetings By Category")
+                    else if (folderName == "Meetings By Category")
                     {
                         imageIndex = 3;
                     }
-                    else if (subPath == "JunkMail")
+                    else if (folderName == "JunkMail")
                     {
                         imageIndex = 8;
                     }
-                    else if (subPath == "Inbox")
+                    else if (folderName == "Inbox")
                     {
                         imageIndex = 2;
                     }
-                    else if (subPath == "Follow-Up")
+                    else if (folderName == "Follow-Up")
                     {
                         imageIndex = 10;
                     }
-                    else if (subPath == "Drafts")
+                    else if (folderName == "Drafts")
                     {
                         imageIndex = 6;
                     }
-                    else if (subPath == "Contacts")
+                    else if (folderName == "Contacts")
                     {
                         imageIndex = 4;
                     }
-                    else if (subPath == "Calendar")
+                    else if (folderName == "Calendar")
                     {
                         imageIndex = 3;
                     }
-                    else if (subPath == "All")
+                    else if (folderName == "All")
                     {
                         imageIndex = 0;
                     }
-                    else if (subPath == "Alarms")
+                    else if (folderName == "Alarms")
                     {
                         imageIndex = 3;
                     }
-                    else if (subPath == "To do's")
+                    else if (folderName == "To do's")
                     {
                         imageIndex = 3;
                     }
-                    else if (subPath == "Personal")
+                    else if (folderName == "Personal")
                     {
                         imageIndex = 0;
                     }
-                    else if (subPath == "Incomplete")
+                    else if (folderName == "Incomplete")
                     {
                         imageIndex = 0;
                     }
-                    else if (subPath == "Completed")
+                    else if (folderName == "Completed")
                     {
                         imageIndex = 0;
                     }
-                    else if (subPath == "Journal" || subPath.Contains("IPF.Journal") || subPath.Contains("IPM.Journal"))
+                    else if (folderName == "Journal" || folderName.Contains("IPF.Journal") || folderName.Contains("IPM.Journal"))
                     {
                         imageIndex = 7;
                     }
@@ -963,7 +964,7 @@ namespace IxroVio
                                 // created, not a node that already existed.
                                 folder.TreeNode = lastNode;
 
-                                folder.type = GetFolderClass(subPath);
+                                folder.type = GetFolderClass(folderName);
                             }
                             else
                             {
@@ -971,7 +972,7 @@ namespace IxroVio
 
                                 folder.TreeNode = lastNode;
 
-                                folder.type = GetFolderClass(subPath);
+                                folder.type = GetFolderClass(folderName);
                             }
                         }));
                     }
@@ -981,13 +982,13 @@ namespace IxroVio
                         {
                             lastNode = RootNode.Nodes.Add(subPathAgg, subPath, imageIndex, imageIndex);
                             folder.TreeNode = lastNode;
-                            folder.type = GetFolderClass(subPath);
+                            folder.type = GetFolderClass(folderName);
                         }
                         else
                         {
                             lastNode = lastNode.Nodes.Add(subPathAgg, subPath, imageIndex, imageIndex);
                             folder.TreeNode = lastNode;
-                            folder.type = GetFolderClass(subPath);
+                            folder.type = GetFolderClass(folderName);
                         }
                     }
                 }

@@ -113,9 +113,11 @@ namespace IxroVio
 			string result = "";
 			try
 			{
-				System.Windows.Forms.RichTextBox rtTemp = new System.Windows.Forms.RichTextBox();
-				rtTemp.Rtf = rtfString;
-				result = rtTemp.Text;
+				using (System.Windows.Forms.RichTextBox rtTemp = new System.Windows.Forms.RichTextBox())
+				{
+					rtTemp.Rtf = rtfString;
+					result = rtTemp.Text;
+				}
 			}
 			catch { }
 			return result;
@@ -163,7 +165,7 @@ namespace IxroVio
 
 					if (LstSpecialChar.Count > 0)
 					{
-						for (int i = 0; i < LstSpecialChar.Count - 1; i++)
+						for (int i = 0; i < LstSpecialChar.Count; i++)
 						{
 							try
 							{
@@ -279,6 +281,7 @@ namespace IxroVio
 						pro1.Text = "Please wait - Loading :- " + GetLastPathSegment(foldername);
 						ThreadPool.QueueUserWorkItem(LoadSelectFolderData, pro1);
 						pro1.ShowDialog();
+						pro1.Dispose();
 					}
 
 				}
@@ -801,6 +804,7 @@ namespace IxroVio
 						doc_location = ConvertToDisplayString(notesDocument.GetItemValue("Location"));
 						doc_subject = ConvertToDisplayString(notesDocument.GetItemValue("Subject"));
 						doc_start = ConvertToDisplayString(notesDocument.GetItemValue("STARTDATETIME"));
+						doc_createddate = doc_start;
 						doc_end = ConvertToDisplayString(notesDocument.GetItemValue("EndDateTime"));
 						doc_starttimezone = ConvertToDisplayString(notesDocument.GetItemValue("StartTimeZone"));
 						doc_endtimezone = ConvertToDisplayString(notesDocument.GetItemValue("EndTimeZone"));
@@ -840,8 +844,7 @@ namespace IxroVio
 						mail_node.locations = doc_location;
 						mail_node.szSubject = doc_subject;
 						mail_node.body = doc_body;
-						// doc_createddate is never assigned in this method, so calendar rows
-						// always carry "" as the date.
+						// As with tasks, a calendar row's date is its start.
 						mail_node.szDate = doc_createddate;
 						mail_node.startdate = doc_start;
 						mail_node.enddate = doc_end;

@@ -595,6 +595,7 @@ namespace IxroVio
                         string blindcopyto = "";
                         string delivereddate = "";
                         string attachmentString = "";
+                        list = new List<AttachmentList>();
                         if (nve != null)
                         {
                             try
@@ -610,11 +611,12 @@ namespace IxroVio
                                 try
                                 {
                                     // From values in canonical form are reduced to the common
-                                    // name. For "CN=Ann Lee/OU=Sales/O=Org" the greedy match gives
-                                    // "Ann Lee/OU=Sales", and the split then keeps "Ann Lee".
+                                    // name, the text after "CN=" up to the next "/". Both
+                                    // "CN=Ann Lee/OU=Sales/O=Org" and "CN=Ann Lee/O=Org" give
+                                    // "Ann Lee".
                                     if (from.Contains("CN="))
                                     {
-                                        Regex r = new Regex(@"CN=(.*)/OU=");
+                                        Regex r = new Regex(@"CN=([^/]*)");
                                         from = r.Match(from).Groups[1].ToString();
                                         if (from.Contains("/OU="))
                                         {
@@ -632,11 +634,9 @@ namespace IxroVio
                                     delivereddate = ConvertToDisplayString(nveDocument.GetItemValue("PostedDate"));
                                 }
                                 attachmentString = "";
-                                // The list is rebuilt for every document, so a node only gets the
-                                // attachments of its own row. Rows that throw before this point
-                                // keep the previous list object, but it is only attached when it
-                                // has entries.
-                                list = new List<AttachmentList>();
+                                // The list is rebuilt for every row before its document is read,
+                                // so a node only gets the attachments of its own row, and a row
+                                // whose entry is missing or whose read throws gets none.
                                 if (nveDocument.HasEmbedded)
                                 {
                                     foreach (NotesItem embddocItem in (object[])nveDocument.Items)
@@ -897,16 +897,18 @@ namespace IxroVio
         {
             try
             {
-                // Open file for writing
-                System.IO.FileStream _FileStream =
+                // Open file for writing; the stream is closed even when the write fails.
+                using (System.IO.FileStream _FileStream =
                    new System.IO.FileStream(_FileName, System.IO.FileMode.Create,
-                                            System.IO.FileAccess.Write);
-                // Writes a block of bytes to this stream using data from
-                // a byte array.
-                _FileStream.Write(_ByteArray, 0, _ByteArray.Length);
+                                            System.IO.FileAccess.Write))
+                {
+                    // Writes a block of bytes to this stream using data from
+                    // a byte array.
+                    _FileStream.Write(_ByteArray, 0, _ByteArray.Length);
 
-                // close file stream
-                _FileStream.Close();
+                    // close file stream
+                    _FileStream.Close();
+                }
 
                 return true;
             }

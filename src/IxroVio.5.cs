@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Diagnostics;
 using System.IO;
+using System.Net;
 using System.Windows.Forms;
 using vsoftware_comman_api;
 
@@ -86,8 +87,9 @@ namespace IxroVio
 							listView1.Items.Add(text5, _iconListManager.AddFileIcon(text6));
 							attachmentList.Add(text6);
 						}
-						catch
+						catch (Exception ex)
 						{
+							MessageBox.Show(ex.Message.ToString());
 						}
 					}
 				}
@@ -117,57 +119,57 @@ namespace IxroVio
 					string displayName = mapiContact2.NameInfo.DisplayName;
 					if (!string.IsNullOrEmpty(displayName))
 					{
-						text8 = text8 + "<b>DisplayName : </b>" + displayName + "<br>";
+						text8 = text8 + "<b>DisplayName : </b>" + WebUtility.HtmlEncode(displayName) + "<br>";
 					}
 					string companyName = mapiContact2.ProfessionalInfo.CompanyName;
 					if (!string.IsNullOrEmpty(companyName))
 					{
-						text8 = text8 + "<b>CompanyName : </b>" + companyName + "<br>";
+						text8 = text8 + "<b>CompanyName : </b>" + WebUtility.HtmlEncode(companyName) + "<br>";
 					}
 					string departmentName = mapiContact2.ProfessionalInfo.DepartmentName;
 					if (!string.IsNullOrEmpty(departmentName))
 					{
-						text8 = text8 + "<b>DepartmentName : </b>" + departmentName + "<br>";
+						text8 = text8 + "<b>DepartmentName : </b>" + WebUtility.HtmlEncode(departmentName) + "<br>";
 					}
 					string managerName = mapiContact2.ProfessionalInfo.ManagerName;
 					if (!string.IsNullOrEmpty(managerName))
 					{
-						text8 = text8 + "<b>ManagerName : </b>" + managerName + "<br>";
+						text8 = text8 + "<b>ManagerName : </b>" + WebUtility.HtmlEncode(managerName) + "<br>";
 					}
 					string officeLocation = mapiContact2.ProfessionalInfo.OfficeLocation;
 					if (!string.IsNullOrEmpty(officeLocation))
 					{
-						text8 = text8 + "<b>OfficeLocation : </b>" + officeLocation + "<br>";
+						text8 = text8 + "<b>OfficeLocation : </b>" + WebUtility.HtmlEncode(officeLocation) + "<br>";
 					}
 					string profession = mapiContact2.ProfessionalInfo.Profession;
 					if (!string.IsNullOrEmpty(profession))
 					{
-						text8 = text8 + "<b>Profession : </b>" + profession + "<br>";
+						text8 = text8 + "<b>Profession : </b>" + WebUtility.HtmlEncode(profession) + "<br>";
 					}
 					string title = mapiContact2.ProfessionalInfo.Title;
 					if (!string.IsNullOrEmpty(title))
 					{
-						text8 = text8 + "<b>Title : </b>" + title + "<br>";
+						text8 = text8 + "<b>Title : </b>" + WebUtility.HtmlEncode(title) + "<br>";
 					}
 					string assistant = mapiContact2.ProfessionalInfo.Assistant;
 					if (!string.IsNullOrEmpty(assistant))
 					{
-						text8 = text8 + "<b>Assistant : </b>" + assistant + "<br>";
+						text8 = text8 + "<b>Assistant : </b>" + WebUtility.HtmlEncode(assistant) + "<br>";
 					}
 					string personalHomePage = mapiContact2.PersonalInfo.PersonalHomePage;
 					if (!string.IsNullOrEmpty(personalHomePage))
 					{
-						text8 = text8 + "<b>PersonalHomePage : </b>" + personalHomePage + "<br>";
+						text8 = text8 + "<b>PersonalHomePage : </b>" + WebUtility.HtmlEncode(personalHomePage) + "<br>";
 					}
 					string businessHomePage = mapiContact2.PersonalInfo.BusinessHomePage;
 					if (!string.IsNullOrEmpty(businessHomePage))
 					{
-						text8 = text8 + "<b>BusinessHomePage : </b>" + businessHomePage + "<br>";
+						text8 = text8 + "<b>BusinessHomePage : </b>" + WebUtility.HtmlEncode(businessHomePage) + "<br>";
 					}
 					string spouseName = mapiContact2.PersonalInfo.SpouseName;
 					if (!string.IsNullOrEmpty(spouseName))
 					{
-						text8 = text8 + "<b>SpouseName : </b>" + spouseName + "<br>";
+						text8 = text8 + "<b>SpouseName : </b>" + WebUtility.HtmlEncode(spouseName) + "<br>";
 					}
 					string text9 = mapiContact2.PhysicalAddresses.HomeAddress.Address;
 					if (!string.IsNullOrEmpty(text9))
@@ -175,43 +177,43 @@ namespace IxroVio
 						text9 = text9.Replace("\r\n, \r\n", "");
 						if (!string.IsNullOrEmpty(text9))
 						{
-							text8 = text8 + "<b>HomeAddress_Address : </b>" + text9 + "<br>";
+							text8 = text8 + "<b>HomeAddress_Address : </b>" + WebUtility.HtmlEncode(text9) + "<br>";
 						}
 					}
 					string city = mapiContact2.PhysicalAddresses.HomeAddress.City;
 					if (!string.IsNullOrEmpty(city))
 					{
-						text8 = text8 + "<b>HomeAddress_City : </b>" + city + "<br>";
+						text8 = text8 + "<b>HomeAddress_City : </b>" + WebUtility.HtmlEncode(city) + "<br>";
 					}
 					string country = mapiContact2.PhysicalAddresses.HomeAddress.Country;
 					if (!string.IsNullOrEmpty(country))
 					{
-						text8 = text8 + "<b>HomeAddress_Country : </b>" + country + "<br>";
+						text8 = text8 + "<b>HomeAddress_Country : </b>" + WebUtility.HtmlEncode(country) + "<br>";
 					}
 					string countryCode = mapiContact2.PhysicalAddresses.HomeAddress.CountryCode;
 					if (!string.IsNullOrEmpty(countryCode))
 					{
-						text8 = text8 + "<b>HomeAddress_CountryCode : </b>" + countryCode + "<br>";
+						text8 = text8 + "<b>HomeAddress_CountryCode : </b>" + WebUtility.HtmlEncode(countryCode) + "<br>";
 					}
 					string postalCode = mapiContact2.PhysicalAddresses.HomeAddress.PostalCode;
 					if (!string.IsNullOrEmpty(postalCode))
 					{
-						text8 = text8 + "<b>HomeAddress_PostalCode : </b>" + postalCode + "<br>";
+						text8 = text8 + "<b>HomeAddress_PostalCode : </b>" + WebUtility.HtmlEncode(postalCode) + "<br>";
 					}
 					string postOfficeBox = mapiContact2.PhysicalAddresses.HomeAddress.PostOfficeBox;
 					if (!string.IsNullOrEmpty(postOfficeBox))
 					{
-						text8 = text8 + "<b>HomeAddress_PostOfficeBox : </b>" + postOfficeBox + "<br>";
+						text8 = text8 + "<b>HomeAddress_PostOfficeBox : </b>" + WebUtility.HtmlEncode(postOfficeBox) + "<br>";
 					}
 					string stateOrProvince = mapiContact2.PhysicalAddresses.HomeAddress.StateOrProvince;
 					if (!string.IsNullOrEmpty(stateOrProvince))
 					{
-						text8 = text8 + "<b>HomeAddress_StateOrProvince : </b>" + stateOrProvince + "<br>";
+						text8 = text8 + "<b>HomeAddress_StateOrProvince : </b>" + WebUtility.HtmlEncode(stateOrProvince) + "<br>";
 					}
 					string street = mapiContact2.PhysicalAddresses.HomeAddress.Street;
 					if (!string.IsNullOrEmpty(street))
 					{
-						text8 = text8 + "<b>HomeAddress_Street : </b>" + street + "<br>";
+						text8 = text8 + "<b>HomeAddress_Street : </b>" + WebUtility.HtmlEncode(street) + "<br>";
 					}
 					string text10 = mapiContact2.PhysicalAddresses.WorkAddress.Address;
 					if (!string.IsNullOrEmpty(text10))
@@ -219,43 +221,43 @@ namespace IxroVio
 						text10 = text10.Replace("\r\n, \r\n", "");
 						if (!string.IsNullOrEmpty(text10))
 						{
-							text8 = text8 + "<b>WorkAddress_Address : </b>" + text10 + "<br>";
+							text8 = text8 + "<b>WorkAddress_Address : </b>" + WebUtility.HtmlEncode(text10) + "<br>";
 						}
 					}
 					string city2 = mapiContact2.PhysicalAddresses.WorkAddress.City;
 					if (!string.IsNullOrEmpty(city2))
 					{
-						text8 = text8 + "<b>WorkAddress_City : </b>" + city2 + "<br>";
+						text8 = text8 + "<b>WorkAddress_City : </b>" + WebUtility.HtmlEncode(city2) + "<br>";
 					}
 					string country2 = mapiContact2.PhysicalAddresses.WorkAddress.Country;
 					if (!string.IsNullOrEmpty(country2))
 					{
-						text8 = text8 + "<b>WorkAddress_Country : </b>" + country2 + "<br>";
+						text8 = text8 + "<b>WorkAddress_Country : </b>" + WebUtility.HtmlEncode(country2) + "<br>";
 					}
 					string countryCode2 = mapiContact2.PhysicalAddresses.WorkAddress.CountryCode;
 					if (!string.IsNullOrEmpty(countryCode2))
 					{
-						text8 = text8 + "<b>WorkAddress_CountryCode : </b>" + countryCode2 + "<br>";
+						text8 = text8 + "<b>WorkAddress_CountryCode : </b>" + WebUtility.HtmlEncode(countryCode2) + "<br>";
 					}
 					string postalCode2 = mapiContact2.PhysicalAddresses.WorkAddress.PostalCode;
 					if (!string.IsNullOrEmpty(postalCode2))
 					{
-						text8 = text8 + "<b>WorkAddress_PostalCode : </b>" + postalCode2 + "<br>";
+						text8 = text8 + "<b>WorkAddress_PostalCode : </b>" + WebUtility.HtmlEncode(postalCode2) + "<br>";
 					}
 					string postOfficeBox2 = mapiContact2.PhysicalAddresses.WorkAddress.PostOfficeBox;
 					if (!string.IsNullOrEmpty(postOfficeBox2))
 					{
-						text8 = text8 + "<b>WorkAddress_PostOfficeBox : </b>" + postOfficeBox2 + "<br>";
+						text8 = text8 + "<b>WorkAddress_PostOfficeBox : </b>" + WebUtility.HtmlEncode(postOfficeBox2) + "<br>";
 					}
 					string stateOrProvince2 = mapiContact2.PhysicalAddresses.WorkAddress.StateOrProvince;
 					if (!string.IsNullOrEmpty(stateOrProvince2))
 					{
-						text8 = text8 + "<b>WorkAddress_StateOrProvince : </b>" + stateOrProvince2 + "<br>";
+						text8 = text8 + "<b>WorkAddress_StateOrProvince : </b>" + WebUtility.HtmlEncode(stateOrProvince2) + "<br>";
 					}
 					string street2 = mapiContact2.PhysicalAddresses.WorkAddress.Street;
 					if (!string.IsNullOrEmpty(street2))
 					{
-						text8 = text8 + "<b>WorkAddress_Street : </b>" + street2 + "<br>";
+						text8 = text8 + "<b>WorkAddress_Street : </b>" + WebUtility.HtmlEncode(street2) + "<br>";
 					}
 					string text11 = mapiContact2.PhysicalAddresses.OtherAddress.Address;
 					if (!string.IsNullOrEmpty(text11))
@@ -263,188 +265,188 @@ namespace IxroVio
 						text11 = text11.Replace("\r\n, \r\n", "");
 						if (!string.IsNullOrEmpty(text11))
 						{
-							text8 = text8 + "<b>OtherAddress_Address : </b>" + text11 + "<br>";
+							text8 = text8 + "<b>OtherAddress_Address : </b>" + WebUtility.HtmlEncode(text11) + "<br>";
 						}
 					}
 					string city3 = mapiContact2.PhysicalAddresses.OtherAddress.City;
 					if (!string.IsNullOrEmpty(city3))
 					{
-						text8 = text8 + "<b>OtherAddress_City : </b>" + city3 + "<br>";
+						text8 = text8 + "<b>OtherAddress_City : </b>" + WebUtility.HtmlEncode(city3) + "<br>";
 					}
 					string country3 = mapiContact2.PhysicalAddresses.OtherAddress.Country;
 					if (!string.IsNullOrEmpty(country3))
 					{
-						text8 = text8 + "<b>OtherAddress_Country : </b>" + country3 + "<br>";
+						text8 = text8 + "<b>OtherAddress_Country : </b>" + WebUtility.HtmlEncode(country3) + "<br>";
 					}
 					string countryCode3 = mapiContact2.PhysicalAddresses.OtherAddress.CountryCode;
 					if (!string.IsNullOrEmpty(countryCode3))
 					{
-						text8 = text8 + "<b>OtherAddress_CountryCode : </b>" + countryCode3 + "<br>";
+						text8 = text8 + "<b>OtherAddress_CountryCode : </b>" + WebUtility.HtmlEncode(countryCode3) + "<br>";
 					}
 					string postalCode3 = mapiContact2.PhysicalAddresses.OtherAddress.PostalCode;
 					if (!string.IsNullOrEmpty(postalCode3))
 					{
-						text8 = text8 + "<b>OtherAddress_PostalCode : </b>" + postalCode3 + "<br>";
+						text8 = text8 + "<b>OtherAddress_PostalCode : </b>" + WebUtility.HtmlEncode(postalCode3) + "<br>";
 					}
 					string postOfficeBox3 = mapiContact2.PhysicalAddresses.OtherAddress.PostOfficeBox;
 					if (!string.IsNullOrEmpty(postOfficeBox3))
 					{
-						text8 = text8 + "<b>OtherAddress_PostOfficeBox : </b>" + postOfficeBox3 + "<br>";
+						text8 = text8 + "<b>OtherAddress_PostOfficeBox : </b>" + WebUtility.HtmlEncode(postOfficeBox3) + "<br>";
 					}
 					string stateOrProvince3 = mapiContact2.PhysicalAddresses.OtherAddress.StateOrProvince;
 					if (!string.IsNullOrEmpty(stateOrProvince3))
 					{
-						text8 = text8 + "<b>OtherAddress_StateOrProvince : </b>" + stateOrProvince3 + "<br>";
+						text8 = text8 + "<b>OtherAddress_StateOrProvince : </b>" + WebUtility.HtmlEncode(stateOrProvince3) + "<br>";
 					}
 					string street3 = mapiContact2.PhysicalAddresses.OtherAddress.Street;
 					if (!string.IsNullOrEmpty(street3))
 					{
-						text8 = text8 + "<b>OtherAddress_Street : </b>" + street3 + "<br>";
+						text8 = text8 + "<b>OtherAddress_Street : </b>" + WebUtility.HtmlEncode(street3) + "<br>";
 					}
 					string displayName2 = mapiContact2.ElectronicAddresses.Email1.DisplayName;
 					if (!string.IsNullOrEmpty(displayName2))
 					{
-						text8 = text8 + "<b>Email1_DisplayName : </b>" + displayName2 + "<br>";
+						text8 = text8 + "<b>Email1_DisplayName : </b>" + WebUtility.HtmlEncode(displayName2) + "<br>";
 					}
 					string emailAddress = mapiContact2.ElectronicAddresses.Email1.EmailAddress;
 					if (!string.IsNullOrEmpty(emailAddress))
 					{
-						text8 = text8 + "<b>Email1_EmailAddress : </b>" + emailAddress + "<br>";
+						text8 = text8 + "<b>Email1_EmailAddress : </b>" + WebUtility.HtmlEncode(emailAddress) + "<br>";
 					}
 					string displayName3 = mapiContact2.ElectronicAddresses.Email2.DisplayName;
 					if (!string.IsNullOrEmpty(displayName3))
 					{
-						text8 = text8 + "<b>Email2_DisplayName : </b>" + displayName3 + "<br>";
+						text8 = text8 + "<b>Email2_DisplayName : </b>" + WebUtility.HtmlEncode(displayName3) + "<br>";
 					}
 					string emailAddress2 = mapiContact2.ElectronicAddresses.Email2.EmailAddress;
 					if (!string.IsNullOrEmpty(emailAddress2))
 					{
-						text8 = text8 + "<b>Email2_EmailAddress : </b>" + emailAddress2 + "<br>";
+						text8 = text8 + "<b>Email2_EmailAddress : </b>" + WebUtility.HtmlEncode(emailAddress2) + "<br>";
 					}
 					string displayName4 = mapiContact2.ElectronicAddresses.Email3.DisplayName;
 					if (!string.IsNullOrEmpty(displayName4))
 					{
-						text8 = text8 + "<b>Email3_DisplayName : </b>" + displayName4 + "<br>";
+						text8 = text8 + "<b>Email3_DisplayName : </b>" + WebUtility.HtmlEncode(displayName4) + "<br>";
 					}
 					string emailAddress3 = mapiContact2.ElectronicAddresses.Email3.EmailAddress;
 					if (!string.IsNullOrEmpty(emailAddress3))
 					{
-						text8 = text8 + "<b>Email3_EmailAddress : </b>" + emailAddress3 + "<br>";
+						text8 = text8 + "<b>Email3_EmailAddress : </b>" + WebUtility.HtmlEncode(emailAddress3) + "<br>";
 					}
 					string assistantTelephoneNumber = mapiContact2.Telephones.AssistantTelephoneNumber;
 					if (!string.IsNullOrEmpty(assistantTelephoneNumber))
 					{
-						text8 = text8 + "<b>AssistantTelephoneNumber : </b>" + assistantTelephoneNumber + "<br>";
+						text8 = text8 + "<b>AssistantTelephoneNumber : </b>" + WebUtility.HtmlEncode(assistantTelephoneNumber) + "<br>";
 					}
 					string business2TelephoneNumber = mapiContact2.Telephones.Business2TelephoneNumber;
 					if (!string.IsNullOrEmpty(business2TelephoneNumber))
 					{
-						text8 = text8 + "<b>Business2TelephoneNumber : </b>" + business2TelephoneNumber + "<br>";
+						text8 = text8 + "<b>Business2TelephoneNumber : </b>" + WebUtility.HtmlEncode(business2TelephoneNumber) + "<br>";
 					}
 					string businessTelephoneNumber = mapiContact2.Telephones.BusinessTelephoneNumber;
 					if (!string.IsNullOrEmpty(businessTelephoneNumber))
 					{
-						text8 = text8 + "<b>BusinessTelephoneNumber : </b>" + businessTelephoneNumber + "<br>";
+						text8 = text8 + "<b>BusinessTelephoneNumber : </b>" + WebUtility.HtmlEncode(businessTelephoneNumber) + "<br>";
 					}
 					string callbackTelephoneNumber = mapiContact2.Telephones.CallbackTelephoneNumber;
 					if (!string.IsNullOrEmpty(callbackTelephoneNumber))
 					{
-						text8 = text8 + "<b>CallbackTelephoneNumber : </b>" + callbackTelephoneNumber + "<br>";
+						text8 = text8 + "<b>CallbackTelephoneNumber : </b>" + WebUtility.HtmlEncode(callbackTelephoneNumber) + "<br>";
 					}
 					string faxNumber = mapiContact2.ElectronicAddresses.HomeFax.FaxNumber;
 					if (!string.IsNullOrEmpty(faxNumber))
 					{
-						text8 = text8 + "<b>HomeFax_FaxNumber : </b>" + faxNumber + "<br>";
+						text8 = text8 + "<b>HomeFax_FaxNumber : </b>" + WebUtility.HtmlEncode(faxNumber) + "<br>";
 					}
 					string faxNumber2 = mapiContact2.ElectronicAddresses.BusinessFax.FaxNumber;
 					if (!string.IsNullOrEmpty(faxNumber2))
 					{
-						text8 = text8 + "<b>BusinessFax_FaxNumber : </b>" + faxNumber2 + "<br>";
+						text8 = text8 + "<b>BusinessFax_FaxNumber : </b>" + WebUtility.HtmlEncode(faxNumber2) + "<br>";
 					}
 					string carTelephoneNumber = mapiContact2.Telephones.CarTelephoneNumber;
 					if (!string.IsNullOrEmpty(carTelephoneNumber))
 					{
-						text8 = text8 + "<b>CarTelephoneNumber : </b>" + carTelephoneNumber + "<br>";
+						text8 = text8 + "<b>CarTelephoneNumber : </b>" + WebUtility.HtmlEncode(carTelephoneNumber) + "<br>";
 					}
 					string companyMainTelephoneNumber = mapiContact2.Telephones.CompanyMainTelephoneNumber;
 					if (!string.IsNullOrEmpty(companyMainTelephoneNumber))
 					{
-						text8 = text8 + "<b>CompanyMainTelephoneNumber : </b>" + companyMainTelephoneNumber + "<br>";
+						text8 = text8 + "<b>CompanyMainTelephoneNumber : </b>" + WebUtility.HtmlEncode(companyMainTelephoneNumber) + "<br>";
 					}
 					string home2TelephoneNumber = mapiContact2.Telephones.Home2TelephoneNumber;
 					if (!string.IsNullOrEmpty(home2TelephoneNumber))
 					{
-						text8 = text8 + "<b>Home2TelephoneNumber : </b>" + home2TelephoneNumber + "<br>";
+						text8 = text8 + "<b>Home2TelephoneNumber : </b>" + WebUtility.HtmlEncode(home2TelephoneNumber) + "<br>";
 					}
 					string homeTelephoneNumber = mapiContact2.Telephones.HomeTelephoneNumber;
 					if (!string.IsNullOrEmpty(homeTelephoneNumber))
 					{
-						text8 = text8 + "<b>HomeTelephoneNumber : </b>" + homeTelephoneNumber + "<br>";
+						text8 = text8 + "<b>HomeTelephoneNumber : </b>" + WebUtility.HtmlEncode(homeTelephoneNumber) + "<br>";
 					}
 					string isdnNumber = mapiContact2.Telephones.IsdnNumber;
 					if (!string.IsNullOrEmpty(isdnNumber))
 					{
-						text8 = text8 + "<b>IsdnNumber : </b>" + isdnNumber + "<br>";
+						text8 = text8 + "<b>IsdnNumber : </b>" + WebUtility.HtmlEncode(isdnNumber) + "<br>";
 					}
 					string mobileTelephoneNumber = mapiContact2.Telephones.MobileTelephoneNumber;
 					if (!string.IsNullOrEmpty(mobileTelephoneNumber))
 					{
-						text8 = text8 + "<b>MobileTelephoneNumber : </b>" + mobileTelephoneNumber + "<br>";
+						text8 = text8 + "<b>MobileTelephoneNumber : </b>" + WebUtility.HtmlEncode(mobileTelephoneNumber) + "<br>";
 					}
 					string otherTelephoneNumber = mapiContact2.Telephones.OtherTelephoneNumber;
 					if (!string.IsNullOrEmpty(otherTelephoneNumber))
 					{
-						text8 = text8 + "<b>OtherTelephoneNumber : </b>" + otherTelephoneNumber + "<br>";
+						text8 = text8 + "<b>OtherTelephoneNumber : </b>" + WebUtility.HtmlEncode(otherTelephoneNumber) + "<br>";
 					}
 					string pagerTelephoneNumber = mapiContact2.Telephones.PagerTelephoneNumber;
 					if (!string.IsNullOrEmpty(pagerTelephoneNumber))
 					{
-						text8 = text8 + "<b>PagerTelephoneNumber : </b>" + pagerTelephoneNumber + "<br>";
+						text8 = text8 + "<b>PagerTelephoneNumber : </b>" + WebUtility.HtmlEncode(pagerTelephoneNumber) + "<br>";
 					}
 					string primaryTelephoneNumber = mapiContact2.Telephones.PrimaryTelephoneNumber;
 					if (!string.IsNullOrEmpty(primaryTelephoneNumber))
 					{
-						text8 = text8 + "<b>PrimaryTelephoneNumber : </b>" + primaryTelephoneNumber + "<br>";
+						text8 = text8 + "<b>PrimaryTelephoneNumber : </b>" + WebUtility.HtmlEncode(primaryTelephoneNumber) + "<br>";
 					}
 					string radioTelephoneNumber = mapiContact2.Telephones.RadioTelephoneNumber;
 					if (!string.IsNullOrEmpty(radioTelephoneNumber))
 					{
-						text8 = text8 + "<b>RadioTelephoneNumber : </b>" + radioTelephoneNumber + "<br>";
+						text8 = text8 + "<b>RadioTelephoneNumber : </b>" + WebUtility.HtmlEncode(radioTelephoneNumber) + "<br>";
 					}
 					string telexNumber = mapiContact2.Telephones.TelexNumber;
 					if (!string.IsNullOrEmpty(telexNumber))
 					{
-						text8 = text8 + "<b>TelexNumber : </b>" + telexNumber + "<br>";
+						text8 = text8 + "<b>TelexNumber : </b>" + WebUtility.HtmlEncode(telexNumber) + "<br>";
 					}
 					string ttyTddPhoneNumber = mapiContact2.Telephones.TtyTddPhoneNumber;
 					if (!string.IsNullOrEmpty(ttyTddPhoneNumber))
 					{
-						text8 = text8 + "<b>TtyTddPhoneNumber : </b>" + ttyTddPhoneNumber + "<br>";
+						text8 = text8 + "<b>TtyTddPhoneNumber : </b>" + WebUtility.HtmlEncode(ttyTddPhoneNumber) + "<br>";
 					}
 					string initials = mapiContact2.NameInfo.Initials;
 					if (!string.IsNullOrEmpty(initials))
 					{
-						text8 = text8 + "<b>Initials : </b>" + initials + "<br>";
+						text8 = text8 + "<b>Initials : </b>" + WebUtility.HtmlEncode(initials) + "<br>";
 					}
 					string nickname = mapiContact2.NameInfo.Nickname;
 					if (!string.IsNullOrEmpty(nickname))
 					{
-						text8 = text8 + "<b>Nickname : </b>" + nickname + "<br>";
+						text8 = text8 + "<b>Nickname : </b>" + WebUtility.HtmlEncode(nickname) + "<br>";
 					}
 					string givenName = mapiContact2.NameInfo.GivenName;
 					if (!string.IsNullOrEmpty(givenName))
 					{
-						text8 = text8 + "<b>First Name : </b>" + givenName + "<br>";
+						text8 = text8 + "<b>First Name : </b>" + WebUtility.HtmlEncode(givenName) + "<br>";
 					}
 					string middleName = mapiContact2.NameInfo.MiddleName;
 					if (!string.IsNullOrEmpty(middleName))
 					{
-						text8 = text8 + "<b>Middle Name : </b>" + middleName + "<br>";
+						text8 = text8 + "<b>Middle Name : </b>" + WebUtility.HtmlEncode(middleName) + "<br>";
 					}
 					string surname = mapiContact2.NameInfo.Surname;
 					if (!string.IsNullOrEmpty(surname))
 					{
-						text8 = text8 + "<b>Last Name : </b>" + surname + "<br>";
+						text8 = text8 + "<b>Last Name : </b>" + WebUtility.HtmlEncode(surname) + "<br>";
 					}
 					string text12 = tempPath + "left.html";
 					if (File.Exists(text12))
@@ -509,7 +511,7 @@ namespace IxroVio
 							string text18 = mapiCalendar.Location;
 							if (!string.IsNullOrEmpty(text18))
 							{
-								text15 = text15 + "<b>Location : </b>" + text18 + "<br>";
+								text15 = text15 + "<b>Location : </b>" + WebUtility.HtmlEncode(text18) + "<br>";
 							}
 						}
 						if (mapiCalendar.Subject != null)
@@ -517,7 +519,7 @@ namespace IxroVio
 							string text19 = mapiCalendar.Subject;
 							if (!string.IsNullOrEmpty(text19))
 							{
-								text15 = text15 + "<b>Subject : </b>" + text19 + "<br>";
+								text15 = text15 + "<b>Subject : </b>" + WebUtility.HtmlEncode(text19) + "<br>";
 							}
 						}
 						string text20 = tempPath + "left.html";
@@ -581,7 +583,7 @@ namespace IxroVio
 							string text26 = mapiTask.Subject;
 							if (!string.IsNullOrEmpty(text26))
 							{
-								text23 = text23 + "<b>Subject : </b>" + text26 + "<br>";
+								text23 = text23 + "<b>Subject : </b>" + WebUtility.HtmlEncode(text26) + "<br>";
 							}
 						}
 						string text27 = tempPath + "left.html";

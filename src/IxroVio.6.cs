@@ -81,15 +81,14 @@ namespace IxroVio
             try
             {
                 // SelectedIndexChanged also fires when the selection is cleared; SelectedItems[0]
-                // then throws and the empty catch ignores it.
+                // then throws and the catch ignores it. Any other failure is shown.
                 string filename = listView1.SelectedItems[0].Text;
                 if(attachmentList!=null)
                 {
                     foreach (var file in attachmentList)
                     {
-                        // This is a substring match, so every stored path containing the item text
-                        // opens, not just one.
-                        if (file.Contains(filename))
+                        // The stored path whose file name is the item text opens.
+                        if (Path.GetFileName(file) == filename)
                         {
                             if (File.Exists(file))
                             {
@@ -102,7 +101,13 @@ namespace IxroVio
                 }
                
             }
-            catch { }
+            catch (Exception ex)
+            {
+                if (listView1.SelectedItems.Count > 0)
+                {
+                    MessageBox.Show(ex.Message.ToString());
+                }
+            }
         }
 
         protected override void Dispose(bool disposing)

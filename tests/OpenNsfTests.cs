@@ -61,6 +61,10 @@ namespace IxroVio.Tests
                 var source = Harness.Get<List<sourceFileList>>(form, "sourceFileListData")[0];
                 clsFolderList projects2024 = source.FolderList.Single(f => f.FullPath == "Projects\\2024");
                 Assert.Same(tree.Nodes[0].Nodes[7].Nodes[0].Nodes[0], projects2024.TreeNode);
+                // The count in a shown name is no part of the folder's class or icon.
+                Assert.Equal("IPF.Appointment", source.FolderList.Single(f => f.FolderName == "($Calendar)").type);
+                Assert.Equal("IPF.Contact", source.FolderList.Single(f => f.FolderName == "($Contacts)").type);
+                Assert.Equal(2, tree.Nodes[0].Nodes[0].ImageIndex);
             }
             finally
             {

@@ -245,6 +245,14 @@ namespace IxroVio.Tests
         }
 
         [Fact]
+        public void ReplaceStringReplacesEveryListEntry()
+        {
+            object[] args = { "a#b*c", new List<string> { "#", "*" }, "_", "" };
+            Harness.Call(typeof(global::IxroVio.IxroVio), "ReplaceString", args);
+            Assert.Equal("a_b_c", args[0]);
+        }
+
+        [Fact]
         public void AttachmentsNamedOutsideTheTempFolderAreSkipped()
         {
             string dir = Harness.TempDir();
