@@ -85,9 +85,10 @@ namespace IxroVio
         {
             try
             {
-                // translate_cn_smtp still holds the value from the previous run at this point,
-                // since LoadData sets it only afterwards from the checkbox. On the first run,
-                // therefore, the CN list is not loaded here.
+                // A new run starts uncancelled, and the CN list is loaded again when the
+                // checkbox asks for translation, on the first run as on later ones.
+                cancel_process = false;
+                translate_cn_smtp = checkBoxCNAddress.Checked;
                 if (translate_cn_smtp)
                 {
                    nscnList= sqldata.GetSTMPCNList();
@@ -96,9 +97,9 @@ namespace IxroVio
                 worker.DoWork += new DoWorkEventHandler(this.LoadData);
                 worker.RunWorkerAsync();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                // Nothing do to Update;
+                MessageBox.Show(ex.Message.ToString());
             }
         }
         #endregion
@@ -851,9 +852,12 @@ namespace IxroVio
                         toolStripStatusL1.Text = "Gmail or IMAP Account Import process has been completed successfully";
                     }
                 }
-                catch
+                catch (Exception ex)
                 {
-                    // Nothing do to Update;
+                    buttonMigration.Invoke(new MethodInvoker(delegate {
+                        buttonMigration.Enabled = true;
+                        toolStripStatusL1.Text = ex.Message;
+                    }));
                 }
             }
 

@@ -688,8 +688,8 @@ namespace IxroVio
                     // reading the expiry fails, minute stays 0, which also forces one.
                     if (minute < 10)
                     {
-                        // ews_refresh stays true when MSAL throws, because only the success path
-                        // resets it. LoadData's wait loop depends on this flag.
+                        // ews_refresh stays true until the refresh has ended, whether it worked
+                        // or failed. LoadData's wait loop depends on this flag.
                         ews_refresh = true;
                         labelTokanPrint("Please wait -- refresh access token");
                         if (_access_paramiter != null)
@@ -845,6 +845,7 @@ namespace IxroVio
 
                 }
             }
+            ews_refresh = false;
             labelTokanPrint(TokanStatus);
         }
         private void ReportingMessage(string message, int index, savingLogProgress tempLog)
@@ -927,9 +928,9 @@ namespace IxroVio
                 else
                 {
                     RefreshTokan();
-                    // This blocks the worker until RefreshTokan clears ews_refresh. RefreshTokan
-                    // is async void and cannot be awaited. If the refresh throws before that flag
-                    // is reset, the wait never ends.
+                    // This blocks the worker until RefreshTokan clears ews_refresh, which it does
+                    // when it ends, whether the sign-in worked or failed. RefreshTokan is async
+                    // void and cannot be awaited.
                     while (ews_refresh)
                     {
                         Application.DoEvents();
@@ -1253,8 +1254,8 @@ namespace IxroVio
                                                                                                         // Appointments are matched without regard to case,
                                                                                                         // and so is any class containing "meeting". Tasks
                                                                                                         // are matched on "IPF.Task" or "IPM.Task" (the class
-                                                                                                        // CreateMapiMessage gives them), sticky notes only on
-                                                                                                        // the exact text "IPF.StickyNote". Every other
+                                                                                                        // CreateMapiMessage gives them), sticky notes on
+                                                                                                        // "IPF.StickyNote" or "IPM.StickyNote". Every other
                                                                                                         // class, including an empty one, goes to the mail
                                                                                                         // import.
                                                                                                         if (mapiMessage.MessageClass.ToLower() == "ipm.appointment" || mapiMessage.MessageClass.ToLower() == "ipf.appointment" || mapiMessage.MessageClass.ToLower().Contains("meeting"))
@@ -1343,7 +1344,7 @@ namespace IxroVio
 
                                                                                                             }
                                                                                                         }
-                                                                                                        else if (mapiMessage.MessageClass == "IPF.StickyNote")
+                                                                                                        else if (mapiMessage.MessageClass == "IPF.StickyNote" || mapiMessage.MessageClass == "IPM.StickyNote")
                                                                                                         {
                                                                                                             try
                                                                                                             {
@@ -1474,10 +1475,13 @@ namespace IxroVio
                                                                         }
 
                                                                     }
-                                                                    lw.LogWriterClose();
 
                                                                 }
                                                                 catch { }
+                                                                finally
+                                                                {
+                                                                    lw.LogWriterClose();
+                                                                }
                                                             }
                                                         }
                                                     }
@@ -1544,9 +1548,13 @@ namespace IxroVio
                         toolStripStatusL1.Text = "Saving process has been completed successfully";
                     }
                 }
-                catch
+                catch (Exception ex)
                 {
-
+                    buttonMigration.Invoke(new MethodInvoker(delegate
+                    {
+                        buttonMigration.Enabled = true;
+                        toolStripStatusL1.Text = ex.Message;
+                    }));
                 }
             }
 
@@ -1570,11 +1578,11 @@ namespace IxroVio
         }
         private bool ews_refresh = false;
         /// <summary>
-        /// The CN-to-SMTP list is reloaded from SQL only when translation was on in the previous
-        /// run. LoadData updates translate_cn_smtp from the checkbox after this runs.
+        /// The CN-to-SMTP list is reloaded from SQL when the checkbox asks for translation.
         /// </summary>
         private void buttonMigration_Click(object sender, EventArgs e)
         {
+            translate_cn_smtp = checkBoxCNAddress.Checked;
             if (translate_cn_smtp)
             {
                 nscnList = sqldata.GetSTMPCNList();

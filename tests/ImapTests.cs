@@ -51,7 +51,7 @@ namespace IxroVio.Tests
         /// Clicks the Gmail/IMAP toolbar button; the sign-in dialog, when it comes, is given the local
         /// server and Sign In; then MigrateToGmail's Import Now runs until its button reads Exit again.
         /// </summary>
-        static void MigrateFromToolbar(global::IxroVio.IxroVio form, string account, bool ignoreUploaded)
+        static void MigrateFromToolbar(global::IxroVio.IxroVio form, string account, bool ignoreUploaded, Action<MigrateToGmail> importNow = null)
         {
             var handled = new List<Form>();
             Harness.WhileTicking(() => Harness.Call(form, "toolStripButton7_Click", null, EventArgs.Empty), () =>
@@ -71,6 +71,11 @@ namespace IxroVio.Tests
                         Harness.Get<TextBox>(login, "textBoxEmail").Text = account;
                         Harness.Get<TextBox>(login, "textBoxPassword").Text = "secret";
                         Harness.Call(login, "buttonSignIn_Click", null, EventArgs.Empty);
+                    }
+                    else if (open is MigrateToGmail && importNow != null)
+                    {
+                        handled.Add(open);
+                        importNow((MigrateToGmail)open);
                     }
                     else if (open is MigrateToGmail migrate)
                     {
@@ -121,6 +126,56 @@ namespace IxroVio.Tests
                 Assert.Equal(counts, Counts(account));
                 Assert.Equal(rows.Select(r => r.ItemsId), LogWriter.ReadLogCsvFile(inboxLog).Select(r => r.ItemsId));
                 form.Close();
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("LOCALAPPDATA", savedLocal);
+            }
+        }
+
+        [Fact]
+        public void ImportNow_TranslatesOnTheFirstRun_AndRunsAgainAfterACancel()
+        {
+            string account = NewAccount();
+            string local = Harness.TempDir();
+            string savedLocal = Environment.GetEnvironmentVariable("LOCALAPPDATA");
+            Environment.SetEnvironmentVariable("LOCALAPPDATA", local);
+            try
+            {
+                string nsf = Path.Combine(local, "one.nsf");
+                File.WriteAllText(nsf, "<database><view name='($Inbox)' folder='true'><document><item name='From'><text>CN=Ann Lee/O=Acme</text></item>"
+                    + "<item name='Subject'><text>Hi</text></item><item name='Body'><richtext><par>Hello</par></richtext></item></document></view></database>");
+                var form = Harness.NewMainForm();
+                Harness.OpenSample(form, nsf);
+                // Saved after the start, as the Office 365 window's table is: the window opened
+                // next still holds the empty list read at start.
+                Harness.Get<SQLData>(form, "sqldata").SaveSTMPCNList(new List<NSSMTPCN> { new NSSMTPCN { cn_address = "CN=Ann Lee/O=Acme", smtp_address = "ann.lee@example.com" } });
+                int runs = 0;
+                // The second run is cancelled as it starts; the third runs in full.
+                MigrateFromToolbar(form, account, false, migrate =>
+                {
+                    Harness.Get<CheckBox>(migrate, "checkBoxCNAddress").Checked = true;
+                    Button exit = Harness.Get<Button>(migrate, "buttonCancel");
+                    exit.TextChanged += (s2, e2) =>
+                    {
+                        if (exit.Text == "Cancel" && runs == 1)
+                            Harness.Call(migrate, "button2_Click", null, EventArgs.Empty);
+                        else if (exit.Text == "Exit" && ++runs < 3)
+                            migrate.BeginInvoke((Action)(() => Harness.Call(migrate, "button1_Click", null, EventArgs.Empty)));
+                        else if (exit.Text == "Exit")
+                            migrate.Close();
+                    };
+                    Harness.Call(migrate, "button1_Click", null, EventArgs.Empty);
+                });
+                form.Close();
+
+                Assert.Equal(3, runs);
+                using (var client = Server(account))
+                {
+                    client.Inbox.Open(FolderAccess.ReadOnly);
+                    Assert.Equal(2, client.Inbox.Count);
+                    Assert.Equal("ann.lee@example.com", client.Inbox.GetMessage(0).From.Mailboxes.Single().Address);
+                }
             }
             finally
             {

@@ -214,6 +214,23 @@ namespace IxroVio.Tests
             var access = new AccessParameters { username = "bo@contoso.example", password = "", enterprise_client_id = ClientId, enterprise_tenant_id = "common" };
             var refused = Assert.ThrowsAny<MsalException>(() => access.GetAccessToken(access).GetAwaiter().GetResult());
             Assert.Contains("AADSTS50126", refused.Message);
+
+            // Refused when Import Now signs in, the run stops waiting for the token.
+            access._delete_action = true;
+            var migrate = new MigrateToOffice365 { _access_paramiter = access, sourceFileListData = new List<sourceFileList>() };
+            bool hung = false;
+            var clock = Stopwatch.StartNew();
+            Harness.WhileTicking(() => Harness.Call(migrate, "LoadData", null, null), () =>
+            {
+                Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name.Contains("MessageBox")).ToList().ForEach(f => f.Close());
+                if (clock.Elapsed.TotalSeconds > 10 && Harness.Get<bool>(migrate, "ews_refresh"))
+                {
+                    hung = true;
+                    Harness.Set(migrate, "ews_refresh", false);
+                }
+            }, 200);
+            migrate.Dispose();
+            Assert.False(hung);
         }
     }
 }
