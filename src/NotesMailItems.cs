@@ -906,6 +906,7 @@ namespace IxroVio
                                         try {
                                             if (BodyValue.Contains("src=\"data:image"))
                                             {
+                                                cancelimage = false;
                                                 BodyValue = BodyValue.Replace("src=\"data:image/png;base64,\">", "src=\"");
                                                 // The loop runs until no
                                                 // "data:image/png;base64,...\">" pair is left. Each
@@ -995,10 +996,6 @@ namespace IxroVio
         {
             if (messageText != null)
             {
-                // "=3D" is replaced first, so any escape sequence written with an encoded equals
-                // sign (for example "=3D20") becomes "=20". The later "=20" step then turns that
-                // into a space. Moving this line lower changes how such input is decoded.
-                messageText = messageText.Replace("=3D", "=");
                 messageText = messageText.Replace("=20", " ");
                 messageText = messageText.Replace("=21", "!");
                 messageText = messageText.Replace("=22", "\"");
@@ -1122,9 +1119,8 @@ namespace IxroVio
                 messageText = messageText.Replace("=FE", "&#254;");
                 messageText = messageText.Replace("=FF", "&#255;");
                 // These two replacements rejoin a non-breaking-space entity that a soft line break
-                // split in two. For example, "&nbs=\r\np;" becomes "&nbsp;". They must run before
-                // the soft-break rule further down, or that rule would leave "&nbs\np;" in the
-                // text.
+                // split in two. For example, "&nbs=\r\np;" becomes "&nbsp;". They run before the
+                // soft-break rule further down.
                 messageText = messageText.Replace("&nbs=\r\np;", "&nbsp;");
                 messageText = messageText.Replace("&nbs\np;", "&nbsp;");
                 messageText = messageText.Replace("=00", "");
@@ -1150,15 +1146,18 @@ namespace IxroVio
                 messageText = messageText.Replace("=1E", "");
                 messageText = messageText.Replace("=1F", "");
                 // This step runs after the byte table above, so a soft line break ("=" followed by
-                // CRLF) is joined into a single newline only after the single-byte escapes are
+                // CRLF) is removed, joining the two lines, only after the single-byte escapes are
                 // gone. The CRLF-to-LF step comes next, so later text never holds a CR that was
                 // part of a soft break.
-                messageText = messageText.Replace("=\r\n", "\n");
+                messageText = messageText.Replace("=\r\n", "");
                 messageText = messageText.Replace("\r\n", "\n");
                 // The spaced form "= 0A" is stripped as well as the plain "=0A", which has already
                 // been removed further up.
                 messageText = messageText.Replace("= 0A", "");
                 messageText = messageText.Replace("=0A", "");
+                // "=3D" is replaced last, so an encoded equals sign followed by hex digits (for
+                // example "=3D20") becomes the text "=20" and is not decoded a second time.
+                messageText = messageText.Replace("=3D", "=");
             }
             return messageText;
         }
@@ -1202,7 +1201,7 @@ namespace IxroVio
             return outvalue;
         }
         /// <summary>
-        /// Builds an appointment from the flattened items. Times are tagged as UTC, attendees come
+        /// Builds an appointment from the flattened items. Times are tagged as local, attendees come
         /// from RequiredAttendees and INetRequiredNames, and SendTo and SMTPOriginator become To
         /// and Cc attendees. The appointment is saved as MSG in tempPath and read back.
         /// </summary>
@@ -1231,8 +1230,9 @@ namespace IxroVio
             {
                 try
                 {
-                    // Start and end are both given the UTC zone, whatever the parsed string said.
-                    var timezone = new MapiCalendarTimeZone(TimeZoneInfo.Utc);
+                    // Start and end are both given the local zone, in which the parsed strings
+                    // were shown.
+                    var timezone = new MapiCalendarTimeZone(TimeZoneInfo.Local);
                     var enddate = this.getNItems(appointmentInfoData, "EndDateTime");
                     if (!string.IsNullOrEmpty(enddate))
                     {
@@ -1282,7 +1282,7 @@ namespace IxroVio
                                                 }
                                             }                                            
                                             var add = new System.Net.Mail.MailAddress(NewSMTPID);
-                                           appointment.Attendees = new MapiCalendarAttendees();
+                                           appointment.Attendees = appointment.Attendees ?? new MapiCalendarAttendees();
                                            appointment.Attendees.AppointmentRecipients.Add(add.Address, add.DisplayName, Aspose.Email.Mapi.MapiRecipientType.MAPI_TO);
                                         }
                                         catch
@@ -1295,7 +1295,7 @@ namespace IxroVio
                                                 NewSMTPID = NewSMTPID.Replace("/C=", "/");
                                             }
                                            var add = new System.Net.Mail.MailAddress(NewSMTPID);
-                                           appointment.Attendees = new MapiCalendarAttendees();
+                                           appointment.Attendees = appointment.Attendees ?? new MapiCalendarAttendees();
                                            if (appointment.Attendees != null) {
                                                 appointment.Attendees.AppointmentRecipients.Add(add.Address, add.DisplayName, Aspose.Email.Mapi.MapiRecipientType.MAPI_TO);
                                             }                                            
@@ -1600,7 +1600,7 @@ namespace IxroVio
                     {
                         if (!string.IsNullOrEmpty(CellPhoneNumber))
                         {
-                            Contact.Telephones.CarTelephoneNumber = CellPhoneNumber;
+                            Contact.Telephones.MobileTelephoneNumber = CellPhoneNumber;
                         }
                     }
                     catch
@@ -1935,7 +1935,7 @@ namespace IxroVio
                     {
                         if (!string.IsNullOrEmpty(MailAddress))
                         {
-                            Contact.PhysicalAddresses.HomeAddress.Address = MailAddress;
+                            Contact.ElectronicAddresses.Email1.EmailAddress = MailAddress;
                         }
                     }
                     catch
@@ -2155,7 +2155,8 @@ namespace IxroVio
         /// Converts one Notes document into a MapiMessage by way of a temporary EML file. Headers
         /// go to the EML first, then the folder name picks contact, task, calendar or mail
         /// handling. Recipients and attachments are then set on the MAPI result. A null view entry
-        /// returns an empty MapiMessage. The EML and extracted files stay in tempPath.
+        /// returns an empty MapiMessage, an entry without a document null. The EML and extracted
+        /// files stay in tempPath.
         /// </summary>
         public MapiMessage CreateMapiMessage(NotesViewEntry viewEntry)
         {
@@ -2272,8 +2273,11 @@ namespace IxroVio
                     // run if the file exists.
                     this.createeml(emlPath, emlfromlist, emltolist, emlblindtolist, emlcclist, emldate, emlsubject, ReceivedHeader);
                 }                
-                // nsfDoc is used here outside the null check above, so the view entry's document
-                // must exist.
+                // A view entry without a document, such as a category row, gives no message.
+                if (nsfDoc == null)
+                {
+                    return null;
+                }
                 if (nsfDoc.HasEmbedded) {
                     foreach (NotesItem currentItem in nsfDoc.Items)
                     {
@@ -2308,6 +2312,9 @@ namespace IxroVio
                                     {
                                         continue;
                                     }
+                                    // A file left by an earlier document under the same name is
+                                    // deleted first, so only this document's extraction is read.
+                                    File.Delete(filepath);
                                     AttachmentList att = new AttachmentList();
                                     att.fileName = filename;
                                     att.filepath = filepath;

@@ -155,6 +155,24 @@ namespace IxroVio.Tests
                 Assert.Equal("<b>StartDate : </b>" + new DateTime(2024, 3, 4) + "<br><b>DueDate : </b>" + new DateTime(2024, 3, 15)
                     + "<br><b>Subject : </b>Collect mailbox sizes<br>", File.ReadAllText(temp + "left.html").TrimStart('\uFEFF'));
                 Assert.Equal("Ann Lee", Text(form, "textBoxszTo"));
+
+                // Field text is shown as text, markup included; the home address stays beside the
+                // mail address, and a cell phone is the mobile number.
+                string nsf = Path.Combine(Harness.TempDir(), "markup.nsf");
+                File.WriteAllText(nsf, "<database><view name='($Contacts)' folder='false'><document><item name='Form'><text>Person</text></item>"
+                    + "<item name='CompanyName'><text>&lt;i&gt;Smith &amp; Co&lt;/i&gt;</text></item><item name='HomeAddress'><text>1 Elm Road</text></item>"
+                    + "<item name='MailAddress'><text>sam@smith.example</text></item><item name='CellPhoneNumber'><text>+1 555 0111</text></item></document></view>"
+                    + "<view name='($Calendar)' folder='false'><document><item name='Form'><text>Appointment</text></item>"
+                    + "<item name='Location'><text>&lt;script&gt;x()&lt;/script&gt;</text></item></document></view></database>");
+                Harness.OpenSample(form, nsf);
+                temp = Harness.Get<string>(form, "tempPath");
+                SelectRow(SelectFolder(form, "Contacts"), 0);
+                details = File.ReadAllText(temp + "left.html");
+                Assert.Contains("<b>CompanyName : </b>&lt;i&gt;Smith &amp; Co&lt;/i&gt;<br>", details);
+                Assert.Contains("<b>HomeAddress_Address : </b>1 Elm Road<br>", details);
+                Assert.Contains("<b>MobileTelephoneNumber : </b>+1 555 0111<br>", details);
+                SelectRow(SelectFolder(form, "Calendar"), 0);
+                Assert.Contains("<b>Location : </b>&lt;script&gt;x()&lt;/script&gt;<br>", File.ReadAllText(temp + "left.html"));
             }
             finally
             {
@@ -200,6 +218,8 @@ namespace IxroVio.Tests
                 + Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes("<p>html part</p>")) + "\n--a--\n"
                 + "--m\nContent-Type: text/html\n\n<p>after=20the alternative</p>\n--m--\n]]></item></document></view></database>");
             var items = Items("($Inbox)");
+            // A soft line break joins the two lines.
+            Assert.Equal("http://acme.example/news", Harness.Call(items, "RemoveHexCode", "http://acme.exa=\r\nmple/news"));
 
             var body = items.GetMessageBody(Entries(nsf, "($Inbox)").GetNthEntry(1));
             // The walk steps into the alternative part, decodes its base64 HTML, climbs back to the
@@ -237,6 +257,10 @@ namespace IxroVio.Tests
             MapiMessage task = Items("($Alarms)").CreateMapiMessage(Entries(Harness.SampleNsf, "($Alarms)").GetNthEntry(1));
             Assert.Equal("IPM.Task", task.MessageClass);
             Assert.Equal(new DateTime(2024, 3, 15), ((MapiTask)task.ToMapiMessageItem()).DueDate);
+
+            // An entry without a document, such as a category row, gives no message.
+            var category = (NotesViewEntry)Activator.CreateInstance(typeof(NotesViewEntry), System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic, null, new object[] { null }, null);
+            Assert.Null(Items("($Inbox)").CreateMapiMessage(category));
 
             // Any other folder gives a mail with its recipients rebuilt from the Notes lists.
             MapiMessage mail = Items("($Inbox)").CreateMapiMessage(Entries(Harness.SampleNsf, "($Inbox)").GetNthEntry(3));
