@@ -221,19 +221,18 @@ namespace IxroVio
 		private void treeView1_AfterSelect(System.Object sender, System.Windows.Forms.TreeViewEventArgs e)
 		{
 
-			TreeNode node2;
-			node2 = this.treeView1.SelectedNode;
+			TreeNode node = treeView1.SelectedNode;
 
 			try
 			{
-				if (node2 != null)
+				if (node != null)
 				{
 					foldername = "";
-					string strTreeNode = node2.FullPath;
+					string strTreeNode = node.FullPath;
 					currentFolderInfo = null;
 
 
-					TreeNode rootNode = node2;
+					TreeNode rootNode = node;
 					try
 					{
 						while (rootNode.Parent != null)
@@ -249,13 +248,13 @@ namespace IxroVio
 						}
 
 						foldername = "";
-						if (!string.IsNullOrEmpty(node2.FullPath))
+						if (!string.IsNullOrEmpty(node.FullPath))
 						{
 							if (CurrentSource.FolderList != null)
 							{
 								foreach (clsFolderList folderList in CurrentSource.FolderList)
 								{
-									if (folderList.TreeNode == node2)
+									if (folderList.TreeNode == node)
 									{
 										foldername = folderList.FullPath;
 										currentFolderInfo = folderList;
@@ -271,24 +270,24 @@ namespace IxroVio
 
 					if (!string.IsNullOrEmpty(foldername))
 					{
-						((ObjectListView)fastObjectListView1).ClearObjects();
+						fastObjectListView1.ClearObjects();
 						tempMessageHeaderList = new List<clsMessageHeader>();
 						tempMessageList = new List<MapiMessage>();
 
 						// The load runs on a pool thread while ShowDialog blocks here. The dialog
 						// is passed as the IProgressCallback state.
-						ProgressWindow pro1 = new ProgressWindow();
-						pro1.Text = "Please wait - Loading :- " + GetLastPathSegment(foldername);
-						ThreadPool.QueueUserWorkItem(LoadSelectFolderData, pro1);
-						pro1.ShowDialog();
-						pro1.Dispose();
+						ProgressWindow progressWindow = new ProgressWindow();
+						progressWindow.Text = "Please wait - Loading :- " + GetLastPathSegment(foldername);
+						ThreadPool.QueueUserWorkItem(LoadSelectFolderData, progressWindow);
+						progressWindow.ShowDialog();
+						progressWindow.Dispose();
 					}
 
 				}
 			}
 			catch (Exception ex)
 			{
-				MessageBox.Show(ex.Message.ToString());
+				MessageBox.Show(ex.Message);
 			}
 		}
 
@@ -322,7 +321,7 @@ namespace IxroVio
 				{
 					treeView1.Invoke((MethodInvoker)delegate
 					{
-						((ObjectListView)fastObjectListView1).ClearObjects();
+						fastObjectListView1.ClearObjects();
 					});
 
 
@@ -330,7 +329,7 @@ namespace IxroVio
 				}
 				else
 				{
-					((ObjectListView)fastObjectListView1).ClearObjects();
+					fastObjectListView1.ClearObjects();
 				}
 				try
 				{
@@ -413,7 +412,7 @@ namespace IxroVio
 												msg.szFrom = strSender;
 												msg.szSubject = mmessage.Subject;
 												msg.szDate = mmessage.DeliveryTime.ToString();
-												((ObjectListView)fastObjectListView1).AddObject(msg);
+												fastObjectListView1.AddObject(msg);
 												messageheader.Add(msg);
 												if (!callback.IsAborting)
 												{
@@ -463,7 +462,7 @@ namespace IxroVio
 			var match = Regex.Match(dateTimeStr, Pattern, RegexOptions.IgnoreCase);
 			if (match.Success)
 			{
-				if (DateTime.TryParse(match.Value.ToString(), out DateTime dt))
+				if (DateTime.TryParse(match.Value, out DateTime dt))
 				{
 					return dt;
 				}
@@ -510,7 +509,7 @@ namespace IxroVio
 					treeView1.Enabled = false;
 					progressBar1.Style = ProgressBarStyle.Blocks;
 					progressBar1.Visible = true;
-					((ObjectListView)fastObjectListView1).ClearObjects();
+					fastObjectListView1.ClearObjects();
 					toolStripStatusL1.Text = "Please wait";
 				});
 
@@ -520,7 +519,7 @@ namespace IxroVio
 				treeView1.Enabled = false;
 				progressBar1.Visible = true;
 				progressBar1.Style = ProgressBarStyle.Blocks;
-				((ObjectListView)fastObjectListView1).ClearObjects();
+				fastObjectListView1.ClearObjects();
 				toolStripStatusL1.Text = "Please wait";
 			}
 			try
@@ -728,7 +727,7 @@ namespace IxroVio
 						{
 							fastObjectListView1.Invoke((MethodInvoker)delegate
 							{
-								((ObjectListView)fastObjectListView1).AddObject(mail_node);
+								fastObjectListView1.AddObject(mail_node);
 								// progressBar1.Value must stay within Maximum, and rowCount is
 								// 1-based.
 								progressBar1.Value = rowCount;
@@ -737,7 +736,7 @@ namespace IxroVio
 						}
 						else
 						{
-							((ObjectListView)fastObjectListView1).AddObject(mail_node);
+							fastObjectListView1.AddObject(mail_node);
 							progressBar1.Value = rowCount;
 						}
 					}
@@ -745,7 +744,7 @@ namespace IxroVio
 			}
 			catch (Exception ex)
 			{
-				MessageBox.Show(ex.Message.ToString());
+				MessageBox.Show(ex.Message);
 			}
 		}
 
@@ -863,14 +862,14 @@ namespace IxroVio
 						{
 							fastObjectListView1.Invoke((MethodInvoker)delegate
 							{
-								((ObjectListView)fastObjectListView1).AddObject(mail_node);
+								fastObjectListView1.AddObject(mail_node);
 								progressBar1.Value = rowCount;
 							});
 
 						}
 						else
 						{
-							((ObjectListView)fastObjectListView1).AddObject(mail_node);
+							fastObjectListView1.AddObject(mail_node);
 							progressBar1.Value = rowCount;
 						}
 					}
@@ -878,7 +877,7 @@ namespace IxroVio
 			}
 			catch (Exception ex)
 			{
-				MessageBox.Show(ex.Message.ToString());
+				MessageBox.Show(ex.Message);
 			}
 		}
 	}

@@ -298,7 +298,7 @@ namespace IxroVio
                             }
                         }
                         catch (Exception ex)
-                        { MessageBox.Show(ex.Message.ToString()); }
+                        { MessageBox.Show(ex.Message); }
 
 
 
@@ -307,7 +307,7 @@ namespace IxroVio
             }
             catch (Exception ex)
             {
-                MessageBox.Show(ex.Message.ToString());
+                MessageBox.Show(ex.Message);
             }
         }
         public string extactDXLBody(NotesDocument doc)
@@ -726,7 +726,7 @@ namespace IxroVio
             }
             catch (Exception ex)
             {
-                MessageBox.Show(ex.Message.ToString());
+                MessageBox.Show(ex.Message);
             }
         }
 

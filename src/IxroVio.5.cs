@@ -23,35 +23,34 @@ namespace IxroVio
 			textBoxszTo.Text = tempobj.szTO;
 			textBoxszCc.Text = tempobj.szCC;
 			NotesViewEntry viewEntry = tempobj.viewEntry;
-			MapiMessage tempobj2 = notesMailItems.CreateMapiMessage(viewEntry);
+			MapiMessage message = notesMailItems.CreateMapiMessage(viewEntry);
 			listView1.Items.Clear();
-			if (tempobj2 != null)
+			if (message != null)
 			{
-				string text = "";
-				string text2 = "";
-				string text3 = "";
-				string text4 = "";
-				text4 = tempobj2.SenderName;
-				if (tempobj2.SenderEmailAddress != "" && tempobj2.SenderEmailAddress != null)
+				string to = "";
+				string cc = "";
+				string bcc = "";
+				string from = message.SenderName;
+				if (message.SenderEmailAddress != "" && message.SenderEmailAddress != null)
 				{
-					text4 = text4 + "<" + tempobj2.SenderEmailAddress + ">";
+					from = from + "<" + message.SenderEmailAddress + ">";
 				}
-				string subject = tempobj2.Subject;
+				string subject = message.Subject;
 				try
 				{
-					foreach (MapiRecipient mapiRecipient in tempobj2.Recipients)
+					foreach (MapiRecipient mapiRecipient in message.Recipients)
 					{
 						if (mapiRecipient.RecipientType == MapiRecipientType.MAPI_TO)
 						{
-							text = text + mapiRecipient.DisplayName + "<" + mapiRecipient.EmailAddress + ">,";
+							to = to + mapiRecipient.DisplayName + "<" + mapiRecipient.EmailAddress + ">,";
 						}
 						if (mapiRecipient.RecipientType == MapiRecipientType.MAPI_CC)
 						{
-							text2 = text2 + mapiRecipient.DisplayName + "<" + mapiRecipient.EmailAddress + ">,";
+							cc = cc + mapiRecipient.DisplayName + "<" + mapiRecipient.EmailAddress + ">,";
 						}
 						if (mapiRecipient.RecipientType == MapiRecipientType.MAPI_BCC)
 						{
-							text3 = text3 + mapiRecipient.DisplayName + "<" + mapiRecipient.EmailAddress + ">,";
+							bcc = bcc + mapiRecipient.DisplayName + "<" + mapiRecipient.EmailAddress + ">,";
 						}
 					}
 				}
@@ -59,573 +58,562 @@ namespace IxroVio
 				{
 				}
 				attachmentList = new List<string>();
-				if (tempobj2.Attachments.Count > 0)
+				if (message.Attachments.Count > 0)
 				{
-					foreach (MapiAttachment mapiAttachment in tempobj2.Attachments)
+					foreach (MapiAttachment mapiAttachment in message.Attachments)
 					{
 						try
 						{
-							string text5 = mapiAttachment.FileName;
-							if (string.IsNullOrEmpty(text5))
+							string fileName = mapiAttachment.FileName;
+							if (string.IsNullOrEmpty(fileName))
 							{
-								text5 = mapiAttachment.LongFileName;
+								fileName = mapiAttachment.LongFileName;
 							}
-							if (string.IsNullOrEmpty(text5))
+							if (string.IsNullOrEmpty(fileName))
 							{
-								text5 = mapiAttachment.DisplayName;
+								fileName = mapiAttachment.DisplayName;
 							}
-							if (!string.IsNullOrEmpty(text5))
+							if (!string.IsNullOrEmpty(fileName))
 							{
-								text5 = Path.GetFileName(text5);
+								fileName = Path.GetFileName(fileName);
 							}
-							if (string.IsNullOrEmpty(text5) || text5 == "." || text5 == "..")
+							if (string.IsNullOrEmpty(fileName) || fileName == "." || fileName == "..")
 							{
-								text5 = "unknown";
+								fileName = "unknown";
 							}
-							string text6 = IxroVio.PathCombine(tempPath, text5);
-							IxroVio.ByteArrayToFile(text6, mapiAttachment.BinaryData);
-							listView1.Items.Add(text5, _iconListManager.AddFileIcon(text6));
-							attachmentList.Add(text6);
+							string filePath = IxroVio.PathCombine(tempPath, fileName);
+							IxroVio.ByteArrayToFile(filePath, mapiAttachment.BinaryData);
+							listView1.Items.Add(fileName, _iconListManager.AddFileIcon(filePath));
+							attachmentList.Add(filePath);
 						}
 						catch (Exception ex)
 						{
-							MessageBox.Show(ex.Message.ToString());
+							MessageBox.Show(ex.Message);
 						}
 					}
 				}
-				string text7 = tempPath;
-				if (tempobj2.BodyType == BodyContentType.Html)
+				string bodyPath = tempPath;
+				if (message.BodyType == BodyContentType.Html)
 				{
-					text7 = IxroVio.PathCombine(text7, "temp.html");
-					string contents = "<meta http-equiv='Content-Type' content='text/html;charset=UTF-8'>" + tempobj2.BodyHtml;
-					File.WriteAllText(text7, contents);
+					bodyPath = IxroVio.PathCombine(bodyPath, "temp.html");
+					string contents = "<meta http-equiv='Content-Type' content='text/html;charset=UTF-8'>" + message.BodyHtml;
+					File.WriteAllText(bodyPath, contents);
 				}
-				else if (tempobj2.BodyType == BodyContentType.PlainText)
+				else if (message.BodyType == BodyContentType.PlainText)
 				{
-					text7 = IxroVio.PathCombine(text7, "temp.txt");
-					File.WriteAllText(text7, tempobj2.Body);
+					bodyPath = IxroVio.PathCombine(bodyPath, "temp.txt");
+					File.WriteAllText(bodyPath, message.Body);
 				}
 				else
 				{
-					text7 = IxroVio.PathCombine(text7, "temp.html");
-					string contents2 = "<meta http-equiv='Content-Type' content='text/html;charset=UTF-8'>" + IxroVio.HTMLFromRtf(tempobj2.BodyRtf);
-					File.WriteAllText(text7, contents2);
+					bodyPath = IxroVio.PathCombine(bodyPath, "temp.html");
+					string contents = "<meta http-equiv='Content-Type' content='text/html;charset=UTF-8'>" + IxroVio.HTMLFromRtf(message.BodyRtf);
+					File.WriteAllText(bodyPath, contents);
 				}
-				if (tempobj2.MessageClass.ToLower().Contains("contact"))
+				if (message.MessageClass.ToLower().Contains("contact"))
 				{
-					string text8 = "";
-					MapiContact mapiContact = new MapiContact();
-					MapiContact mapiContact2 = (MapiContact)tempobj2.ToMapiMessageItem();
-					string displayName = mapiContact2.NameInfo.DisplayName;
+					string details = "";
+					MapiContact contact = (MapiContact)message.ToMapiMessageItem();
+					string displayName = contact.NameInfo.DisplayName;
 					if (!string.IsNullOrEmpty(displayName))
 					{
-						text8 = text8 + "<b>DisplayName : </b>" + WebUtility.HtmlEncode(displayName) + "<br>";
+						details = details + "<b>DisplayName : </b>" + WebUtility.HtmlEncode(displayName) + "<br>";
 					}
-					string companyName = mapiContact2.ProfessionalInfo.CompanyName;
+					string companyName = contact.ProfessionalInfo.CompanyName;
 					if (!string.IsNullOrEmpty(companyName))
 					{
-						text8 = text8 + "<b>CompanyName : </b>" + WebUtility.HtmlEncode(companyName) + "<br>";
+						details = details + "<b>CompanyName : </b>" + WebUtility.HtmlEncode(companyName) + "<br>";
 					}
-					string departmentName = mapiContact2.ProfessionalInfo.DepartmentName;
+					string departmentName = contact.ProfessionalInfo.DepartmentName;
 					if (!string.IsNullOrEmpty(departmentName))
 					{
-						text8 = text8 + "<b>DepartmentName : </b>" + WebUtility.HtmlEncode(departmentName) + "<br>";
+						details = details + "<b>DepartmentName : </b>" + WebUtility.HtmlEncode(departmentName) + "<br>";
 					}
-					string managerName = mapiContact2.ProfessionalInfo.ManagerName;
+					string managerName = contact.ProfessionalInfo.ManagerName;
 					if (!string.IsNullOrEmpty(managerName))
 					{
-						text8 = text8 + "<b>ManagerName : </b>" + WebUtility.HtmlEncode(managerName) + "<br>";
+						details = details + "<b>ManagerName : </b>" + WebUtility.HtmlEncode(managerName) + "<br>";
 					}
-					string officeLocation = mapiContact2.ProfessionalInfo.OfficeLocation;
+					string officeLocation = contact.ProfessionalInfo.OfficeLocation;
 					if (!string.IsNullOrEmpty(officeLocation))
 					{
-						text8 = text8 + "<b>OfficeLocation : </b>" + WebUtility.HtmlEncode(officeLocation) + "<br>";
+						details = details + "<b>OfficeLocation : </b>" + WebUtility.HtmlEncode(officeLocation) + "<br>";
 					}
-					string profession = mapiContact2.ProfessionalInfo.Profession;
+					string profession = contact.ProfessionalInfo.Profession;
 					if (!string.IsNullOrEmpty(profession))
 					{
-						text8 = text8 + "<b>Profession : </b>" + WebUtility.HtmlEncode(profession) + "<br>";
+						details = details + "<b>Profession : </b>" + WebUtility.HtmlEncode(profession) + "<br>";
 					}
-					string title = mapiContact2.ProfessionalInfo.Title;
+					string title = contact.ProfessionalInfo.Title;
 					if (!string.IsNullOrEmpty(title))
 					{
-						text8 = text8 + "<b>Title : </b>" + WebUtility.HtmlEncode(title) + "<br>";
+						details = details + "<b>Title : </b>" + WebUtility.HtmlEncode(title) + "<br>";
 					}
-					string assistant = mapiContact2.ProfessionalInfo.Assistant;
+					string assistant = contact.ProfessionalInfo.Assistant;
 					if (!string.IsNullOrEmpty(assistant))
 					{
-						text8 = text8 + "<b>Assistant : </b>" + WebUtility.HtmlEncode(assistant) + "<br>";
+						details = details + "<b>Assistant : </b>" + WebUtility.HtmlEncode(assistant) + "<br>";
 					}
-					string personalHomePage = mapiContact2.PersonalInfo.PersonalHomePage;
+					string personalHomePage = contact.PersonalInfo.PersonalHomePage;
 					if (!string.IsNullOrEmpty(personalHomePage))
 					{
-						text8 = text8 + "<b>PersonalHomePage : </b>" + WebUtility.HtmlEncode(personalHomePage) + "<br>";
+						details = details + "<b>PersonalHomePage : </b>" + WebUtility.HtmlEncode(personalHomePage) + "<br>";
 					}
-					string businessHomePage = mapiContact2.PersonalInfo.BusinessHomePage;
+					string businessHomePage = contact.PersonalInfo.BusinessHomePage;
 					if (!string.IsNullOrEmpty(businessHomePage))
 					{
-						text8 = text8 + "<b>BusinessHomePage : </b>" + WebUtility.HtmlEncode(businessHomePage) + "<br>";
+						details = details + "<b>BusinessHomePage : </b>" + WebUtility.HtmlEncode(businessHomePage) + "<br>";
 					}
-					string spouseName = mapiContact2.PersonalInfo.SpouseName;
+					string spouseName = contact.PersonalInfo.SpouseName;
 					if (!string.IsNullOrEmpty(spouseName))
 					{
-						text8 = text8 + "<b>SpouseName : </b>" + WebUtility.HtmlEncode(spouseName) + "<br>";
+						details = details + "<b>SpouseName : </b>" + WebUtility.HtmlEncode(spouseName) + "<br>";
 					}
-					string text9 = mapiContact2.PhysicalAddresses.HomeAddress.Address;
-					if (!string.IsNullOrEmpty(text9))
+					string homeAddress = contact.PhysicalAddresses.HomeAddress.Address;
+					if (!string.IsNullOrEmpty(homeAddress))
 					{
-						text9 = text9.Replace("\r\n, \r\n", "");
-						if (!string.IsNullOrEmpty(text9))
+						homeAddress = homeAddress.Replace("\r\n, \r\n", "");
+						if (!string.IsNullOrEmpty(homeAddress))
 						{
-							text8 = text8 + "<b>HomeAddress_Address : </b>" + WebUtility.HtmlEncode(text9) + "<br>";
+							details = details + "<b>HomeAddress_Address : </b>" + WebUtility.HtmlEncode(homeAddress) + "<br>";
 						}
 					}
-					string city = mapiContact2.PhysicalAddresses.HomeAddress.City;
-					if (!string.IsNullOrEmpty(city))
+					string homeCity = contact.PhysicalAddresses.HomeAddress.City;
+					if (!string.IsNullOrEmpty(homeCity))
 					{
-						text8 = text8 + "<b>HomeAddress_City : </b>" + WebUtility.HtmlEncode(city) + "<br>";
+						details = details + "<b>HomeAddress_City : </b>" + WebUtility.HtmlEncode(homeCity) + "<br>";
 					}
-					string country = mapiContact2.PhysicalAddresses.HomeAddress.Country;
-					if (!string.IsNullOrEmpty(country))
+					string homeCountry = contact.PhysicalAddresses.HomeAddress.Country;
+					if (!string.IsNullOrEmpty(homeCountry))
 					{
-						text8 = text8 + "<b>HomeAddress_Country : </b>" + WebUtility.HtmlEncode(country) + "<br>";
+						details = details + "<b>HomeAddress_Country : </b>" + WebUtility.HtmlEncode(homeCountry) + "<br>";
 					}
-					string countryCode = mapiContact2.PhysicalAddresses.HomeAddress.CountryCode;
-					if (!string.IsNullOrEmpty(countryCode))
+					string homeCountryCode = contact.PhysicalAddresses.HomeAddress.CountryCode;
+					if (!string.IsNullOrEmpty(homeCountryCode))
 					{
-						text8 = text8 + "<b>HomeAddress_CountryCode : </b>" + WebUtility.HtmlEncode(countryCode) + "<br>";
+						details = details + "<b>HomeAddress_CountryCode : </b>" + WebUtility.HtmlEncode(homeCountryCode) + "<br>";
 					}
-					string postalCode = mapiContact2.PhysicalAddresses.HomeAddress.PostalCode;
-					if (!string.IsNullOrEmpty(postalCode))
+					string homePostalCode = contact.PhysicalAddresses.HomeAddress.PostalCode;
+					if (!string.IsNullOrEmpty(homePostalCode))
 					{
-						text8 = text8 + "<b>HomeAddress_PostalCode : </b>" + WebUtility.HtmlEncode(postalCode) + "<br>";
+						details = details + "<b>HomeAddress_PostalCode : </b>" + WebUtility.HtmlEncode(homePostalCode) + "<br>";
 					}
-					string postOfficeBox = mapiContact2.PhysicalAddresses.HomeAddress.PostOfficeBox;
-					if (!string.IsNullOrEmpty(postOfficeBox))
+					string homePostOfficeBox = contact.PhysicalAddresses.HomeAddress.PostOfficeBox;
+					if (!string.IsNullOrEmpty(homePostOfficeBox))
 					{
-						text8 = text8 + "<b>HomeAddress_PostOfficeBox : </b>" + WebUtility.HtmlEncode(postOfficeBox) + "<br>";
+						details = details + "<b>HomeAddress_PostOfficeBox : </b>" + WebUtility.HtmlEncode(homePostOfficeBox) + "<br>";
 					}
-					string stateOrProvince = mapiContact2.PhysicalAddresses.HomeAddress.StateOrProvince;
-					if (!string.IsNullOrEmpty(stateOrProvince))
+					string homeStateOrProvince = contact.PhysicalAddresses.HomeAddress.StateOrProvince;
+					if (!string.IsNullOrEmpty(homeStateOrProvince))
 					{
-						text8 = text8 + "<b>HomeAddress_StateOrProvince : </b>" + WebUtility.HtmlEncode(stateOrProvince) + "<br>";
+						details = details + "<b>HomeAddress_StateOrProvince : </b>" + WebUtility.HtmlEncode(homeStateOrProvince) + "<br>";
 					}
-					string street = mapiContact2.PhysicalAddresses.HomeAddress.Street;
-					if (!string.IsNullOrEmpty(street))
+					string homeStreet = contact.PhysicalAddresses.HomeAddress.Street;
+					if (!string.IsNullOrEmpty(homeStreet))
 					{
-						text8 = text8 + "<b>HomeAddress_Street : </b>" + WebUtility.HtmlEncode(street) + "<br>";
+						details = details + "<b>HomeAddress_Street : </b>" + WebUtility.HtmlEncode(homeStreet) + "<br>";
 					}
-					string text10 = mapiContact2.PhysicalAddresses.WorkAddress.Address;
-					if (!string.IsNullOrEmpty(text10))
+					string workAddress = contact.PhysicalAddresses.WorkAddress.Address;
+					if (!string.IsNullOrEmpty(workAddress))
 					{
-						text10 = text10.Replace("\r\n, \r\n", "");
-						if (!string.IsNullOrEmpty(text10))
+						workAddress = workAddress.Replace("\r\n, \r\n", "");
+						if (!string.IsNullOrEmpty(workAddress))
 						{
-							text8 = text8 + "<b>WorkAddress_Address : </b>" + WebUtility.HtmlEncode(text10) + "<br>";
+							details = details + "<b>WorkAddress_Address : </b>" + WebUtility.HtmlEncode(workAddress) + "<br>";
 						}
 					}
-					string city2 = mapiContact2.PhysicalAddresses.WorkAddress.City;
-					if (!string.IsNullOrEmpty(city2))
+					string workCity = contact.PhysicalAddresses.WorkAddress.City;
+					if (!string.IsNullOrEmpty(workCity))
 					{
-						text8 = text8 + "<b>WorkAddress_City : </b>" + WebUtility.HtmlEncode(city2) + "<br>";
+						details = details + "<b>WorkAddress_City : </b>" + WebUtility.HtmlEncode(workCity) + "<br>";
 					}
-					string country2 = mapiContact2.PhysicalAddresses.WorkAddress.Country;
-					if (!string.IsNullOrEmpty(country2))
+					string workCountry = contact.PhysicalAddresses.WorkAddress.Country;
+					if (!string.IsNullOrEmpty(workCountry))
 					{
-						text8 = text8 + "<b>WorkAddress_Country : </b>" + WebUtility.HtmlEncode(country2) + "<br>";
+						details = details + "<b>WorkAddress_Country : </b>" + WebUtility.HtmlEncode(workCountry) + "<br>";
 					}
-					string countryCode2 = mapiContact2.PhysicalAddresses.WorkAddress.CountryCode;
-					if (!string.IsNullOrEmpty(countryCode2))
+					string workCountryCode = contact.PhysicalAddresses.WorkAddress.CountryCode;
+					if (!string.IsNullOrEmpty(workCountryCode))
 					{
-						text8 = text8 + "<b>WorkAddress_CountryCode : </b>" + WebUtility.HtmlEncode(countryCode2) + "<br>";
+						details = details + "<b>WorkAddress_CountryCode : </b>" + WebUtility.HtmlEncode(workCountryCode) + "<br>";
 					}
-					string postalCode2 = mapiContact2.PhysicalAddresses.WorkAddress.PostalCode;
-					if (!string.IsNullOrEmpty(postalCode2))
+					string workPostalCode = contact.PhysicalAddresses.WorkAddress.PostalCode;
+					if (!string.IsNullOrEmpty(workPostalCode))
 					{
-						text8 = text8 + "<b>WorkAddress_PostalCode : </b>" + WebUtility.HtmlEncode(postalCode2) + "<br>";
+						details = details + "<b>WorkAddress_PostalCode : </b>" + WebUtility.HtmlEncode(workPostalCode) + "<br>";
 					}
-					string postOfficeBox2 = mapiContact2.PhysicalAddresses.WorkAddress.PostOfficeBox;
-					if (!string.IsNullOrEmpty(postOfficeBox2))
+					string workPostOfficeBox = contact.PhysicalAddresses.WorkAddress.PostOfficeBox;
+					if (!string.IsNullOrEmpty(workPostOfficeBox))
 					{
-						text8 = text8 + "<b>WorkAddress_PostOfficeBox : </b>" + WebUtility.HtmlEncode(postOfficeBox2) + "<br>";
+						details = details + "<b>WorkAddress_PostOfficeBox : </b>" + WebUtility.HtmlEncode(workPostOfficeBox) + "<br>";
 					}
-					string stateOrProvince2 = mapiContact2.PhysicalAddresses.WorkAddress.StateOrProvince;
-					if (!string.IsNullOrEmpty(stateOrProvince2))
+					string workStateOrProvince = contact.PhysicalAddresses.WorkAddress.StateOrProvince;
+					if (!string.IsNullOrEmpty(workStateOrProvince))
 					{
-						text8 = text8 + "<b>WorkAddress_StateOrProvince : </b>" + WebUtility.HtmlEncode(stateOrProvince2) + "<br>";
+						details = details + "<b>WorkAddress_StateOrProvince : </b>" + WebUtility.HtmlEncode(workStateOrProvince) + "<br>";
 					}
-					string street2 = mapiContact2.PhysicalAddresses.WorkAddress.Street;
-					if (!string.IsNullOrEmpty(street2))
+					string workStreet = contact.PhysicalAddresses.WorkAddress.Street;
+					if (!string.IsNullOrEmpty(workStreet))
 					{
-						text8 = text8 + "<b>WorkAddress_Street : </b>" + WebUtility.HtmlEncode(street2) + "<br>";
+						details = details + "<b>WorkAddress_Street : </b>" + WebUtility.HtmlEncode(workStreet) + "<br>";
 					}
-					string text11 = mapiContact2.PhysicalAddresses.OtherAddress.Address;
-					if (!string.IsNullOrEmpty(text11))
+					string otherAddress = contact.PhysicalAddresses.OtherAddress.Address;
+					if (!string.IsNullOrEmpty(otherAddress))
 					{
-						text11 = text11.Replace("\r\n, \r\n", "");
-						if (!string.IsNullOrEmpty(text11))
+						otherAddress = otherAddress.Replace("\r\n, \r\n", "");
+						if (!string.IsNullOrEmpty(otherAddress))
 						{
-							text8 = text8 + "<b>OtherAddress_Address : </b>" + WebUtility.HtmlEncode(text11) + "<br>";
+							details = details + "<b>OtherAddress_Address : </b>" + WebUtility.HtmlEncode(otherAddress) + "<br>";
 						}
 					}
-					string city3 = mapiContact2.PhysicalAddresses.OtherAddress.City;
-					if (!string.IsNullOrEmpty(city3))
+					string otherCity = contact.PhysicalAddresses.OtherAddress.City;
+					if (!string.IsNullOrEmpty(otherCity))
 					{
-						text8 = text8 + "<b>OtherAddress_City : </b>" + WebUtility.HtmlEncode(city3) + "<br>";
+						details = details + "<b>OtherAddress_City : </b>" + WebUtility.HtmlEncode(otherCity) + "<br>";
 					}
-					string country3 = mapiContact2.PhysicalAddresses.OtherAddress.Country;
-					if (!string.IsNullOrEmpty(country3))
+					string otherCountry = contact.PhysicalAddresses.OtherAddress.Country;
+					if (!string.IsNullOrEmpty(otherCountry))
 					{
-						text8 = text8 + "<b>OtherAddress_Country : </b>" + WebUtility.HtmlEncode(country3) + "<br>";
+						details = details + "<b>OtherAddress_Country : </b>" + WebUtility.HtmlEncode(otherCountry) + "<br>";
 					}
-					string countryCode3 = mapiContact2.PhysicalAddresses.OtherAddress.CountryCode;
-					if (!string.IsNullOrEmpty(countryCode3))
+					string otherCountryCode = contact.PhysicalAddresses.OtherAddress.CountryCode;
+					if (!string.IsNullOrEmpty(otherCountryCode))
 					{
-						text8 = text8 + "<b>OtherAddress_CountryCode : </b>" + WebUtility.HtmlEncode(countryCode3) + "<br>";
+						details = details + "<b>OtherAddress_CountryCode : </b>" + WebUtility.HtmlEncode(otherCountryCode) + "<br>";
 					}
-					string postalCode3 = mapiContact2.PhysicalAddresses.OtherAddress.PostalCode;
-					if (!string.IsNullOrEmpty(postalCode3))
+					string otherPostalCode = contact.PhysicalAddresses.OtherAddress.PostalCode;
+					if (!string.IsNullOrEmpty(otherPostalCode))
 					{
-						text8 = text8 + "<b>OtherAddress_PostalCode : </b>" + WebUtility.HtmlEncode(postalCode3) + "<br>";
+						details = details + "<b>OtherAddress_PostalCode : </b>" + WebUtility.HtmlEncode(otherPostalCode) + "<br>";
 					}
-					string postOfficeBox3 = mapiContact2.PhysicalAddresses.OtherAddress.PostOfficeBox;
-					if (!string.IsNullOrEmpty(postOfficeBox3))
+					string otherPostOfficeBox = contact.PhysicalAddresses.OtherAddress.PostOfficeBox;
+					if (!string.IsNullOrEmpty(otherPostOfficeBox))
 					{
-						text8 = text8 + "<b>OtherAddress_PostOfficeBox : </b>" + WebUtility.HtmlEncode(postOfficeBox3) + "<br>";
+						details = details + "<b>OtherAddress_PostOfficeBox : </b>" + WebUtility.HtmlEncode(otherPostOfficeBox) + "<br>";
 					}
-					string stateOrProvince3 = mapiContact2.PhysicalAddresses.OtherAddress.StateOrProvince;
-					if (!string.IsNullOrEmpty(stateOrProvince3))
+					string otherStateOrProvince = contact.PhysicalAddresses.OtherAddress.StateOrProvince;
+					if (!string.IsNullOrEmpty(otherStateOrProvince))
 					{
-						text8 = text8 + "<b>OtherAddress_StateOrProvince : </b>" + WebUtility.HtmlEncode(stateOrProvince3) + "<br>";
+						details = details + "<b>OtherAddress_StateOrProvince : </b>" + WebUtility.HtmlEncode(otherStateOrProvince) + "<br>";
 					}
-					string street3 = mapiContact2.PhysicalAddresses.OtherAddress.Street;
-					if (!string.IsNullOrEmpty(street3))
+					string otherStreet = contact.PhysicalAddresses.OtherAddress.Street;
+					if (!string.IsNullOrEmpty(otherStreet))
 					{
-						text8 = text8 + "<b>OtherAddress_Street : </b>" + WebUtility.HtmlEncode(street3) + "<br>";
+						details = details + "<b>OtherAddress_Street : </b>" + WebUtility.HtmlEncode(otherStreet) + "<br>";
 					}
-					string displayName2 = mapiContact2.ElectronicAddresses.Email1.DisplayName;
-					if (!string.IsNullOrEmpty(displayName2))
+					string email1DisplayName = contact.ElectronicAddresses.Email1.DisplayName;
+					if (!string.IsNullOrEmpty(email1DisplayName))
 					{
-						text8 = text8 + "<b>Email1_DisplayName : </b>" + WebUtility.HtmlEncode(displayName2) + "<br>";
+						details = details + "<b>Email1_DisplayName : </b>" + WebUtility.HtmlEncode(email1DisplayName) + "<br>";
 					}
-					string emailAddress = mapiContact2.ElectronicAddresses.Email1.EmailAddress;
-					if (!string.IsNullOrEmpty(emailAddress))
+					string email1Address = contact.ElectronicAddresses.Email1.EmailAddress;
+					if (!string.IsNullOrEmpty(email1Address))
 					{
-						text8 = text8 + "<b>Email1_EmailAddress : </b>" + WebUtility.HtmlEncode(emailAddress) + "<br>";
+						details = details + "<b>Email1_EmailAddress : </b>" + WebUtility.HtmlEncode(email1Address) + "<br>";
 					}
-					string displayName3 = mapiContact2.ElectronicAddresses.Email2.DisplayName;
-					if (!string.IsNullOrEmpty(displayName3))
+					string email2DisplayName = contact.ElectronicAddresses.Email2.DisplayName;
+					if (!string.IsNullOrEmpty(email2DisplayName))
 					{
-						text8 = text8 + "<b>Email2_DisplayName : </b>" + WebUtility.HtmlEncode(displayName3) + "<br>";
+						details = details + "<b>Email2_DisplayName : </b>" + WebUtility.HtmlEncode(email2DisplayName) + "<br>";
 					}
-					string emailAddress2 = mapiContact2.ElectronicAddresses.Email2.EmailAddress;
-					if (!string.IsNullOrEmpty(emailAddress2))
+					string email2Address = contact.ElectronicAddresses.Email2.EmailAddress;
+					if (!string.IsNullOrEmpty(email2Address))
 					{
-						text8 = text8 + "<b>Email2_EmailAddress : </b>" + WebUtility.HtmlEncode(emailAddress2) + "<br>";
+						details = details + "<b>Email2_EmailAddress : </b>" + WebUtility.HtmlEncode(email2Address) + "<br>";
 					}
-					string displayName4 = mapiContact2.ElectronicAddresses.Email3.DisplayName;
-					if (!string.IsNullOrEmpty(displayName4))
+					string email3DisplayName = contact.ElectronicAddresses.Email3.DisplayName;
+					if (!string.IsNullOrEmpty(email3DisplayName))
 					{
-						text8 = text8 + "<b>Email3_DisplayName : </b>" + WebUtility.HtmlEncode(displayName4) + "<br>";
+						details = details + "<b>Email3_DisplayName : </b>" + WebUtility.HtmlEncode(email3DisplayName) + "<br>";
 					}
-					string emailAddress3 = mapiContact2.ElectronicAddresses.Email3.EmailAddress;
-					if (!string.IsNullOrEmpty(emailAddress3))
+					string email3Address = contact.ElectronicAddresses.Email3.EmailAddress;
+					if (!string.IsNullOrEmpty(email3Address))
 					{
-						text8 = text8 + "<b>Email3_EmailAddress : </b>" + WebUtility.HtmlEncode(emailAddress3) + "<br>";
+						details = details + "<b>Email3_EmailAddress : </b>" + WebUtility.HtmlEncode(email3Address) + "<br>";
 					}
-					string assistantTelephoneNumber = mapiContact2.Telephones.AssistantTelephoneNumber;
+					string assistantTelephoneNumber = contact.Telephones.AssistantTelephoneNumber;
 					if (!string.IsNullOrEmpty(assistantTelephoneNumber))
 					{
-						text8 = text8 + "<b>AssistantTelephoneNumber : </b>" + WebUtility.HtmlEncode(assistantTelephoneNumber) + "<br>";
+						details = details + "<b>AssistantTelephoneNumber : </b>" + WebUtility.HtmlEncode(assistantTelephoneNumber) + "<br>";
 					}
-					string business2TelephoneNumber = mapiContact2.Telephones.Business2TelephoneNumber;
+					string business2TelephoneNumber = contact.Telephones.Business2TelephoneNumber;
 					if (!string.IsNullOrEmpty(business2TelephoneNumber))
 					{
-						text8 = text8 + "<b>Business2TelephoneNumber : </b>" + WebUtility.HtmlEncode(business2TelephoneNumber) + "<br>";
+						details = details + "<b>Business2TelephoneNumber : </b>" + WebUtility.HtmlEncode(business2TelephoneNumber) + "<br>";
 					}
-					string businessTelephoneNumber = mapiContact2.Telephones.BusinessTelephoneNumber;
+					string businessTelephoneNumber = contact.Telephones.BusinessTelephoneNumber;
 					if (!string.IsNullOrEmpty(businessTelephoneNumber))
 					{
-						text8 = text8 + "<b>BusinessTelephoneNumber : </b>" + WebUtility.HtmlEncode(businessTelephoneNumber) + "<br>";
+						details = details + "<b>BusinessTelephoneNumber : </b>" + WebUtility.HtmlEncode(businessTelephoneNumber) + "<br>";
 					}
-					string callbackTelephoneNumber = mapiContact2.Telephones.CallbackTelephoneNumber;
+					string callbackTelephoneNumber = contact.Telephones.CallbackTelephoneNumber;
 					if (!string.IsNullOrEmpty(callbackTelephoneNumber))
 					{
-						text8 = text8 + "<b>CallbackTelephoneNumber : </b>" + WebUtility.HtmlEncode(callbackTelephoneNumber) + "<br>";
+						details = details + "<b>CallbackTelephoneNumber : </b>" + WebUtility.HtmlEncode(callbackTelephoneNumber) + "<br>";
 					}
-					string faxNumber = mapiContact2.ElectronicAddresses.HomeFax.FaxNumber;
-					if (!string.IsNullOrEmpty(faxNumber))
+					string homeFaxNumber = contact.ElectronicAddresses.HomeFax.FaxNumber;
+					if (!string.IsNullOrEmpty(homeFaxNumber))
 					{
-						text8 = text8 + "<b>HomeFax_FaxNumber : </b>" + WebUtility.HtmlEncode(faxNumber) + "<br>";
+						details = details + "<b>HomeFax_FaxNumber : </b>" + WebUtility.HtmlEncode(homeFaxNumber) + "<br>";
 					}
-					string faxNumber2 = mapiContact2.ElectronicAddresses.BusinessFax.FaxNumber;
-					if (!string.IsNullOrEmpty(faxNumber2))
+					string businessFaxNumber = contact.ElectronicAddresses.BusinessFax.FaxNumber;
+					if (!string.IsNullOrEmpty(businessFaxNumber))
 					{
-						text8 = text8 + "<b>BusinessFax_FaxNumber : </b>" + WebUtility.HtmlEncode(faxNumber2) + "<br>";
+						details = details + "<b>BusinessFax_FaxNumber : </b>" + WebUtility.HtmlEncode(businessFaxNumber) + "<br>";
 					}
-					string carTelephoneNumber = mapiContact2.Telephones.CarTelephoneNumber;
+					string carTelephoneNumber = contact.Telephones.CarTelephoneNumber;
 					if (!string.IsNullOrEmpty(carTelephoneNumber))
 					{
-						text8 = text8 + "<b>CarTelephoneNumber : </b>" + WebUtility.HtmlEncode(carTelephoneNumber) + "<br>";
+						details = details + "<b>CarTelephoneNumber : </b>" + WebUtility.HtmlEncode(carTelephoneNumber) + "<br>";
 					}
-					string companyMainTelephoneNumber = mapiContact2.Telephones.CompanyMainTelephoneNumber;
+					string companyMainTelephoneNumber = contact.Telephones.CompanyMainTelephoneNumber;
 					if (!string.IsNullOrEmpty(companyMainTelephoneNumber))
 					{
-						text8 = text8 + "<b>CompanyMainTelephoneNumber : </b>" + WebUtility.HtmlEncode(companyMainTelephoneNumber) + "<br>";
+						details = details + "<b>CompanyMainTelephoneNumber : </b>" + WebUtility.HtmlEncode(companyMainTelephoneNumber) + "<br>";
 					}
-					string home2TelephoneNumber = mapiContact2.Telephones.Home2TelephoneNumber;
+					string home2TelephoneNumber = contact.Telephones.Home2TelephoneNumber;
 					if (!string.IsNullOrEmpty(home2TelephoneNumber))
 					{
-						text8 = text8 + "<b>Home2TelephoneNumber : </b>" + WebUtility.HtmlEncode(home2TelephoneNumber) + "<br>";
+						details = details + "<b>Home2TelephoneNumber : </b>" + WebUtility.HtmlEncode(home2TelephoneNumber) + "<br>";
 					}
-					string homeTelephoneNumber = mapiContact2.Telephones.HomeTelephoneNumber;
+					string homeTelephoneNumber = contact.Telephones.HomeTelephoneNumber;
 					if (!string.IsNullOrEmpty(homeTelephoneNumber))
 					{
-						text8 = text8 + "<b>HomeTelephoneNumber : </b>" + WebUtility.HtmlEncode(homeTelephoneNumber) + "<br>";
+						details = details + "<b>HomeTelephoneNumber : </b>" + WebUtility.HtmlEncode(homeTelephoneNumber) + "<br>";
 					}
-					string isdnNumber = mapiContact2.Telephones.IsdnNumber;
+					string isdnNumber = contact.Telephones.IsdnNumber;
 					if (!string.IsNullOrEmpty(isdnNumber))
 					{
-						text8 = text8 + "<b>IsdnNumber : </b>" + WebUtility.HtmlEncode(isdnNumber) + "<br>";
+						details = details + "<b>IsdnNumber : </b>" + WebUtility.HtmlEncode(isdnNumber) + "<br>";
 					}
-					string mobileTelephoneNumber = mapiContact2.Telephones.MobileTelephoneNumber;
+					string mobileTelephoneNumber = contact.Telephones.MobileTelephoneNumber;
 					if (!string.IsNullOrEmpty(mobileTelephoneNumber))
 					{
-						text8 = text8 + "<b>MobileTelephoneNumber : </b>" + WebUtility.HtmlEncode(mobileTelephoneNumber) + "<br>";
+						details = details + "<b>MobileTelephoneNumber : </b>" + WebUtility.HtmlEncode(mobileTelephoneNumber) + "<br>";
 					}
-					string otherTelephoneNumber = mapiContact2.Telephones.OtherTelephoneNumber;
+					string otherTelephoneNumber = contact.Telephones.OtherTelephoneNumber;
 					if (!string.IsNullOrEmpty(otherTelephoneNumber))
 					{
-						text8 = text8 + "<b>OtherTelephoneNumber : </b>" + WebUtility.HtmlEncode(otherTelephoneNumber) + "<br>";
+						details = details + "<b>OtherTelephoneNumber : </b>" + WebUtility.HtmlEncode(otherTelephoneNumber) + "<br>";
 					}
-					string pagerTelephoneNumber = mapiContact2.Telephones.PagerTelephoneNumber;
+					string pagerTelephoneNumber = contact.Telephones.PagerTelephoneNumber;
 					if (!string.IsNullOrEmpty(pagerTelephoneNumber))
 					{
-						text8 = text8 + "<b>PagerTelephoneNumber : </b>" + WebUtility.HtmlEncode(pagerTelephoneNumber) + "<br>";
+						details = details + "<b>PagerTelephoneNumber : </b>" + WebUtility.HtmlEncode(pagerTelephoneNumber) + "<br>";
 					}
-					string primaryTelephoneNumber = mapiContact2.Telephones.PrimaryTelephoneNumber;
+					string primaryTelephoneNumber = contact.Telephones.PrimaryTelephoneNumber;
 					if (!string.IsNullOrEmpty(primaryTelephoneNumber))
 					{
-						text8 = text8 + "<b>PrimaryTelephoneNumber : </b>" + WebUtility.HtmlEncode(primaryTelephoneNumber) + "<br>";
+						details = details + "<b>PrimaryTelephoneNumber : </b>" + WebUtility.HtmlEncode(primaryTelephoneNumber) + "<br>";
 					}
-					string radioTelephoneNumber = mapiContact2.Telephones.RadioTelephoneNumber;
+					string radioTelephoneNumber = contact.Telephones.RadioTelephoneNumber;
 					if (!string.IsNullOrEmpty(radioTelephoneNumber))
 					{
-						text8 = text8 + "<b>RadioTelephoneNumber : </b>" + WebUtility.HtmlEncode(radioTelephoneNumber) + "<br>";
+						details = details + "<b>RadioTelephoneNumber : </b>" + WebUtility.HtmlEncode(radioTelephoneNumber) + "<br>";
 					}
-					string telexNumber = mapiContact2.Telephones.TelexNumber;
+					string telexNumber = contact.Telephones.TelexNumber;
 					if (!string.IsNullOrEmpty(telexNumber))
 					{
-						text8 = text8 + "<b>TelexNumber : </b>" + WebUtility.HtmlEncode(telexNumber) + "<br>";
+						details = details + "<b>TelexNumber : </b>" + WebUtility.HtmlEncode(telexNumber) + "<br>";
 					}
-					string ttyTddPhoneNumber = mapiContact2.Telephones.TtyTddPhoneNumber;
+					string ttyTddPhoneNumber = contact.Telephones.TtyTddPhoneNumber;
 					if (!string.IsNullOrEmpty(ttyTddPhoneNumber))
 					{
-						text8 = text8 + "<b>TtyTddPhoneNumber : </b>" + WebUtility.HtmlEncode(ttyTddPhoneNumber) + "<br>";
+						details = details + "<b>TtyTddPhoneNumber : </b>" + WebUtility.HtmlEncode(ttyTddPhoneNumber) + "<br>";
 					}
-					string initials = mapiContact2.NameInfo.Initials;
+					string initials = contact.NameInfo.Initials;
 					if (!string.IsNullOrEmpty(initials))
 					{
-						text8 = text8 + "<b>Initials : </b>" + WebUtility.HtmlEncode(initials) + "<br>";
+						details = details + "<b>Initials : </b>" + WebUtility.HtmlEncode(initials) + "<br>";
 					}
-					string nickname = mapiContact2.NameInfo.Nickname;
+					string nickname = contact.NameInfo.Nickname;
 					if (!string.IsNullOrEmpty(nickname))
 					{
-						text8 = text8 + "<b>Nickname : </b>" + WebUtility.HtmlEncode(nickname) + "<br>";
+						details = details + "<b>Nickname : </b>" + WebUtility.HtmlEncode(nickname) + "<br>";
 					}
-					string givenName = mapiContact2.NameInfo.GivenName;
+					string givenName = contact.NameInfo.GivenName;
 					if (!string.IsNullOrEmpty(givenName))
 					{
-						text8 = text8 + "<b>First Name : </b>" + WebUtility.HtmlEncode(givenName) + "<br>";
+						details = details + "<b>First Name : </b>" + WebUtility.HtmlEncode(givenName) + "<br>";
 					}
-					string middleName = mapiContact2.NameInfo.MiddleName;
+					string middleName = contact.NameInfo.MiddleName;
 					if (!string.IsNullOrEmpty(middleName))
 					{
-						text8 = text8 + "<b>Middle Name : </b>" + WebUtility.HtmlEncode(middleName) + "<br>";
+						details = details + "<b>Middle Name : </b>" + WebUtility.HtmlEncode(middleName) + "<br>";
 					}
-					string surname = mapiContact2.NameInfo.Surname;
+					string surname = contact.NameInfo.Surname;
 					if (!string.IsNullOrEmpty(surname))
 					{
-						text8 = text8 + "<b>Last Name : </b>" + WebUtility.HtmlEncode(surname) + "<br>";
+						details = details + "<b>Last Name : </b>" + WebUtility.HtmlEncode(surname) + "<br>";
 					}
-					string text12 = tempPath + "left.html";
-					if (File.Exists(text12))
+					string leftPath = tempPath + "left.html";
+					if (File.Exists(leftPath))
 					{
-						File.Delete(text12);
+						File.Delete(leftPath);
 					}
-					using (StreamWriter streamWriter = new StreamWriter(text12, false, System.Text.Encoding.UTF8))
+					using (StreamWriter streamWriter = new StreamWriter(leftPath, false, System.Text.Encoding.UTF8))
 					{
-						streamWriter.Write(text8);
+						streamWriter.Write(details);
 						streamWriter.Close();
 					}
-					string text13 = "";
-					string text14 = "<frameset cols=\"50%,*\">";
-					text14 = text14 + "<frame src=\"" + text12 + "\">";
-					text14 = text14 + "<frame src=\"" + text7 + "\">";
-					text14 += "</frameset>";
+					string mainPath = "";
+					string frameset = "<frameset cols=\"50%,*\">";
+					frameset = frameset + "<frame src=\"" + leftPath + "\">";
+					frameset = frameset + "<frame src=\"" + bodyPath + "\">";
+					frameset += "</frameset>";
 					try
 					{
-						text13 = tempPath + "main.html";
-						if (File.Exists(text13))
+						mainPath = tempPath + "main.html";
+						if (File.Exists(mainPath))
 						{
-							File.Delete(text13);
+							File.Delete(mainPath);
 						}
-						using (StreamWriter streamWriter2 = new StreamWriter(text13, false, System.Text.Encoding.UTF8))
+						using (StreamWriter streamWriter = new StreamWriter(mainPath, false, System.Text.Encoding.UTF8))
 						{
-							streamWriter2.Write(text14);
-							streamWriter2.Close();
+							streamWriter.Write(frameset);
+							streamWriter.Close();
 						}
 					}
 					catch
 					{
 					}
-					if (text13 != "" && File.Exists(text13))
+					if (mainPath != "" && File.Exists(mainPath))
 					{
-						webBrowser1.Url = new Uri(text13);
+						webBrowser1.Url = new Uri(mainPath);
 						return;
 					}
 				}
 				else
 				{
-					if (tempobj2.MessageClass.ToLower().Contains("appointment"))
+					if (message.MessageClass.ToLower().Contains("appointment"))
 					{
-						string text15 = "";
-						MapiCalendar mapiCalendar = new MapiCalendar();
-						mapiCalendar = (MapiCalendar)tempobj2.ToMapiMessageItem();
-						DateTime startDate = mapiCalendar.StartDate;
-						startDate = mapiCalendar.StartDate;
-						string text16 = startDate.ToString();
-						if (!string.IsNullOrEmpty(text16))
+						string details = "";
+						MapiCalendar mapiCalendar = (MapiCalendar)message.ToMapiMessageItem();
+						string startDate = mapiCalendar.StartDate.ToString();
+						if (!string.IsNullOrEmpty(startDate))
 						{
-							text15 = text15 + "<b>StartDate : </b>" + text16 + "<br>";
+							details = details + "<b>StartDate : </b>" + startDate + "<br>";
 						}
-						startDate = mapiCalendar.EndDate;
-						startDate = mapiCalendar.EndDate;
-						string text17 = startDate.ToString();
-						if (!string.IsNullOrEmpty(text17))
+						string endDate = mapiCalendar.EndDate.ToString();
+						if (!string.IsNullOrEmpty(endDate))
 						{
-							text15 = text15 + "<b>EndDate : </b>" + text17 + "<br>";
+							details = details + "<b>EndDate : </b>" + endDate + "<br>";
 						}
 						if (mapiCalendar.Location != null)
 						{
-							string text18 = mapiCalendar.Location;
-							if (!string.IsNullOrEmpty(text18))
+							string location = mapiCalendar.Location;
+							if (!string.IsNullOrEmpty(location))
 							{
-								text15 = text15 + "<b>Location : </b>" + WebUtility.HtmlEncode(text18) + "<br>";
+								details = details + "<b>Location : </b>" + WebUtility.HtmlEncode(location) + "<br>";
 							}
 						}
 						if (mapiCalendar.Subject != null)
 						{
-							string text19 = mapiCalendar.Subject;
-							if (!string.IsNullOrEmpty(text19))
+							string calendarSubject = mapiCalendar.Subject;
+							if (!string.IsNullOrEmpty(calendarSubject))
 							{
-								text15 = text15 + "<b>Subject : </b>" + WebUtility.HtmlEncode(text19) + "<br>";
+								details = details + "<b>Subject : </b>" + WebUtility.HtmlEncode(calendarSubject) + "<br>";
 							}
 						}
-						string text20 = tempPath + "left.html";
-						if (File.Exists(text20))
+						string leftPath = tempPath + "left.html";
+						if (File.Exists(leftPath))
 						{
-							File.Delete(text20);
+							File.Delete(leftPath);
 						}
-						using (StreamWriter streamWriter3 = new StreamWriter(text20, false, System.Text.Encoding.UTF8))
+						using (StreamWriter streamWriter = new StreamWriter(leftPath, false, System.Text.Encoding.UTF8))
 						{
-							streamWriter3.Write(text15);
-							streamWriter3.Close();
+							streamWriter.Write(details);
+							streamWriter.Close();
 						}
-						string text21 = "";
-						string text22 = "<frameset cols=\"50%,*\">";
-						text22 = text22 + "<frame src=\"" + text20 + "\">";
-						text22 = text22 + "<frame src=\"" + text7 + "\">";
-						text22 += "</frameset>";
+						string mainPath = "";
+						string frameset = "<frameset cols=\"50%,*\">";
+						frameset = frameset + "<frame src=\"" + leftPath + "\">";
+						frameset = frameset + "<frame src=\"" + bodyPath + "\">";
+						frameset += "</frameset>";
 						try
 						{
-							text21 = tempPath + "main.html";
-							if (File.Exists(text21))
+							mainPath = tempPath + "main.html";
+							if (File.Exists(mainPath))
 							{
-								File.Delete(text21);
+								File.Delete(mainPath);
 							}
-							using (StreamWriter streamWriter4 = new StreamWriter(text21, false, System.Text.Encoding.UTF8))
+							using (StreamWriter streamWriter = new StreamWriter(mainPath, false, System.Text.Encoding.UTF8))
 							{
-								streamWriter4.Write(text22);
-								streamWriter4.Close();
+								streamWriter.Write(frameset);
+								streamWriter.Close();
 							}
 						}
 						catch
 						{
 						}
-						if (text21 != "" && File.Exists(text21))
+						if (mainPath != "" && File.Exists(mainPath))
 						{
-							webBrowser1.Url = new Uri(text21);
+							webBrowser1.Url = new Uri(mainPath);
 							return;
 						}
 					}
-					else if (tempobj2.MessageClass.ToLower().Contains("task"))
+					else if (message.MessageClass.ToLower().Contains("task"))
 					{
-						string text23 = "";
-						MapiTask mapiTask = new MapiTask();
-						mapiTask = (MapiTask)tempobj2.ToMapiMessageItem();
-						DateTime startDate = mapiTask.StartDate;
-						startDate = mapiTask.StartDate;
-						string text24 = startDate.ToString();
-						if (!string.IsNullOrEmpty(text24))
+						string details = "";
+						MapiTask mapiTask = (MapiTask)message.ToMapiMessageItem();
+						string startDate = mapiTask.StartDate.ToString();
+						if (!string.IsNullOrEmpty(startDate))
 						{
-							text23 = text23 + "<b>StartDate : </b>" + text24 + "<br>";
+							details = details + "<b>StartDate : </b>" + startDate + "<br>";
 						}
-						startDate = mapiTask.DueDate;
-						startDate = mapiTask.DueDate;
-						string text25 = startDate.ToString();
-						if (!string.IsNullOrEmpty(text25))
+						string dueDate = mapiTask.DueDate.ToString();
+						if (!string.IsNullOrEmpty(dueDate))
 						{
-							text23 = text23 + "<b>DueDate : </b>" + text25 + "<br>";
+							details = details + "<b>DueDate : </b>" + dueDate + "<br>";
 						}
 						if (mapiTask.Subject != null)
 						{
-							string text26 = mapiTask.Subject;
-							if (!string.IsNullOrEmpty(text26))
+							string taskSubject = mapiTask.Subject;
+							if (!string.IsNullOrEmpty(taskSubject))
 							{
-								text23 = text23 + "<b>Subject : </b>" + WebUtility.HtmlEncode(text26) + "<br>";
+								details = details + "<b>Subject : </b>" + WebUtility.HtmlEncode(taskSubject) + "<br>";
 							}
 						}
-						string text27 = tempPath + "left.html";
-						if (File.Exists(text27))
+						string leftPath = tempPath + "left.html";
+						if (File.Exists(leftPath))
 						{
-							File.Delete(text27);
+							File.Delete(leftPath);
 						}
-						using (StreamWriter streamWriter5 = new StreamWriter(text27, false, System.Text.Encoding.UTF8))
+						using (StreamWriter streamWriter = new StreamWriter(leftPath, false, System.Text.Encoding.UTF8))
 						{
-							streamWriter5.Write(text23);
-							streamWriter5.Close();
+							streamWriter.Write(details);
+							streamWriter.Close();
 						}
-						string text28 = "";
-						string text29 = "<frameset cols=\"50%,*\">";
-						text29 = text29 + "<frame src=\"" + text27 + "\">";
-						text29 = text29 + "<frame src=\"" + text7 + "\">";
-						text29 += "</frameset>";
+						string mainPath = "";
+						string frameset = "<frameset cols=\"50%,*\">";
+						frameset = frameset + "<frame src=\"" + leftPath + "\">";
+						frameset = frameset + "<frame src=\"" + bodyPath + "\">";
+						frameset += "</frameset>";
 						try
 						{
-							text28 = tempPath + "main.html";
-							if (File.Exists(text28))
+							mainPath = tempPath + "main.html";
+							if (File.Exists(mainPath))
 							{
-								File.Delete(text28);
+								File.Delete(mainPath);
 							}
-							using (StreamWriter streamWriter6 = new StreamWriter(text28, false, System.Text.Encoding.UTF8))
+							using (StreamWriter streamWriter = new StreamWriter(mainPath, false, System.Text.Encoding.UTF8))
 							{
-								streamWriter6.Write(text29);
-								streamWriter6.Close();
+								streamWriter.Write(frameset);
+								streamWriter.Close();
 							}
 						}
 						catch
 						{
 						}
-						if (text28 != "" && File.Exists(text28))
+						if (mainPath != "" && File.Exists(mainPath))
 						{
-							webBrowser1.Url = new Uri(text28);
+							webBrowser1.Url = new Uri(mainPath);
 							return;
 						}
 					}
-					else if (text7 != "" && File.Exists(text7))
+					else if (bodyPath != "" && File.Exists(bodyPath))
 					{
-						webBrowser1.Url = new Uri(text7);
+						webBrowser1.Url = new Uri(bodyPath);
 					}
 				}
 			}
@@ -739,23 +727,22 @@ namespace IxroVio
 
 		private int TreeviewCountCheckedNodes(TreeNodeCollection treeNodeCollection)
 		{
-			int num = 0;
+			int count = 0;
 			if (treeNodeCollection != null)
 			{
-				foreach (object obj in treeNodeCollection)
+				foreach (TreeNode treeNode in treeNodeCollection)
 				{
-					TreeNode treeNode = (TreeNode)obj;
 					if (treeNode.Nodes.Count == 0 && treeNode.Checked)
 					{
-						num++;
+						count++;
 					}
 					else if (treeNode.Nodes.Count > 0)
 					{
-						num += TreeviewCountCheckedNodes(treeNode.Nodes);
+						count += TreeviewCountCheckedNodes(treeNode.Nodes);
 					}
 				}
 			}
-			return num;
+			return count;
 		}
 
 		private void toolStripButton6_Click(object sender, EventArgs e)

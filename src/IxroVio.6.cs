@@ -105,7 +105,7 @@ namespace IxroVio
             {
                 if (listView1.SelectedItems.Count > 0)
                 {
-                    MessageBox.Show(ex.Message.ToString());
+                    MessageBox.Show(ex.Message);
                 }
             }
         }

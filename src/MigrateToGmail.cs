@@ -99,7 +99,7 @@ namespace IxroVio
             }
             catch (Exception ex)
             {
-                MessageBox.Show(ex.Message.ToString());
+                MessageBox.Show(ex.Message);
             }
         }
         #endregion
