@@ -8,7 +8,7 @@ using Xunit;
 
 namespace IxroVio.Tests
 {
-    /// <summary>Issue 8 (CN-to-SMTP table) and issue 9 (folder mapping).</summary>
+    /// <summary>The CN-to-SMTP table and the folder mapping.</summary>
     public class DataTests
     {
         [Fact]

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace IxroVio.Tests
 {
-    /// <summary>Issue 5: Export Mailbox.</summary>
+    /// <summary>Export Mailbox.</summary>
     public class ExportTests
     {
         /// <summary>

@@ -11,7 +11,7 @@ using Xunit;
 namespace IxroVio.Tests
 {
     /// <summary>
-    /// Job 7, Migrate to Gmail / IMAP, against the local dovecot of stubs/imap (127.0.0.1:10143,
+    /// Migrate to Gmail / IMAP, against the local dovecot of stubs/imap (127.0.0.1:10143,
     /// password "secret"), started here through stubs/imap/start.sh when it isn't running. Each test
     /// signs in as a new address, so it starts with an empty account.
     /// </summary>

@@ -12,7 +12,7 @@ using Xunit;
 namespace IxroVio.Tests
 {
     /// <summary>
-    /// Job 6, Office 365: the login against the sign-in service stand-in, Import Now into the EWS stand-in's
+    /// Migrate to Office 365: the login against the sign-in service stand-in, Import Now into the EWS stand-in's
     /// store (EWS_STANDIN_STORE) and the CSV logs under LOCALAPPDATA.
     /// </summary>
     public class O365Tests

@@ -1,5 +1,5 @@
 #!/bin/bash
-# Starts the local IMAP server (dovecot) for the Gmail/IMAP job: 127.0.0.1 port 10143, no SSL,
+# Starts the local IMAP server (dovecot) for the Gmail/IMAP migration: 127.0.0.1 port 10143, no SSL,
 # any e-mail address with the password "secret". Run as root. Does nothing if it already answers.
 # "start.sh stop" stops it. Mail is kept under $IMAP_DIR (default /tmp/ixrovio-imap).
 dir="${IMAP_DIR:-/tmp/ixrovio-imap}"
