@@ -11,7 +11,7 @@ namespace IxroVio
     /// </summary>
     public class EWS_Mapping : Form
     {
-        public string CurrentPSTFile { get; set; }
+        public string CurrentNSFFile { get; set; }
         public string OutlookMappingText { get; set; }
         public List<string> MailBoxList { get; set; }
         public ExchangeService exservices { get; set; }
@@ -29,7 +29,7 @@ namespace IxroVio
 
         private void EWS_Mapping_Load(object sender, EventArgs e)
         {
-            labelFile.Text = "Source: " + CurrentPSTFile;
+            labelFile.Text = "Source: " + CurrentNSFFile;
             if (MailBoxList != null)
             {
                 comboBoxMailbox.Items.AddRange(MailBoxList.ToArray());

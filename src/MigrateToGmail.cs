@@ -126,7 +126,7 @@ namespace IxroVio
                         try
                         {
                             f.Status = "Pending";
-                            bool ismilbobx = false;
+                            bool matched = false;
                             var mailaddress = f.FileName;
                             // The file name's part before "@" is matched, without regard to case,
                             // against each mailbox's local part. A mailbox with no "@" has an
@@ -151,7 +151,7 @@ namespace IxroVio
 
                                     if (mailaddress.ToLower() == targetMail.ToLower())
                                     {
-                                        ismilbobx = true;
+                                        matched = true;
                                         f.Mailbox = mb;
                                         break;
                                     }
@@ -163,7 +163,7 @@ namespace IxroVio
                                 }
                             }
 
-                            if (!ismilbobx)
+                            if (!matched)
                             {
                                 f.Mailbox = defaultusername;
                             }
@@ -205,8 +205,8 @@ namespace IxroVio
         {
             if (!string.IsNullOrEmpty(append))
             {
-                var pc = append.Split(Convert.ToChar("\\"));
-                foreach(var l in pc)
+                var segments = append.Split('\\');
+                foreach(var l in segments)
                 {
                     if (!string.IsNullOrEmpty(l))
                     {
@@ -293,7 +293,7 @@ namespace IxroVio
                     // so only that final character is cut off. For example, with delimiter "/",
                     // the text "Inbox/Work/" becomes "Inbox/Work". If no segment was added, fname
                     // is empty and Substring throws; the outer catch then returns null.
-                    folderPath = fname.Substring(0, fname.Length - (1));
+                    folderPath = fname.Substring(0, fname.Length - 1);
                     if (imapclientservices.ExistFolder(folderPath))
                     {
                         newFolder = imapclientservices.GetFolderInfo(folderPath);
@@ -313,11 +313,11 @@ namespace IxroVio
         }
         private ImapFolderInfo InitFolderPathID(string folderpath, string folderType)
         {
-            ImapFolderInfo FolderInitPath = null;
+            ImapFolderInfo folder = null;
             try
             {
-                FolderInitPath = CreateFolder(folderpath, folderType);
-                if (FolderInitPath == null)
+                folder = CreateFolder(folderpath, folderType);
+                if (folder == null)
                 {
                     if (folderInfoColl != null)
                     {
@@ -325,7 +325,7 @@ namespace IxroVio
                         {
                             if (F.Name == "Inbox")
                             {
-                                FolderInitPath = F;
+                                folder = F;
                                 break;
                             }
                         }
@@ -341,13 +341,13 @@ namespace IxroVio
                     {
                         if (F.Name == "Inbox")
                         {
-                            FolderInitPath = F;
+                            folder = F;
                             break;
                         }
                     }
                 }
             }
-            return FolderInitPath;
+            return folder;
         }
         /// <summary>
         /// Returns false only when the folder is missing or a top-level error occurs. Failures to
@@ -462,9 +462,9 @@ namespace IxroVio
                 // behind by that removal.
                 folderPath = folderPath.Replace("Top of Personal Folders", "");
                 folderPath = folderPath.Replace("Top of Information Store", "");
-                var ss = folderPath.Split(new String[] { @"\" }, StringSplitOptions.RemoveEmptyEntries);
+                var segments = folderPath.Split(new String[] { @"\" }, StringSplitOptions.RemoveEmptyEntries);
                 var target = "";
-                foreach (var f in ss)
+                foreach (var f in segments)
                 {
                     target = string.IsNullOrEmpty(target) ? f : target + "\\" + f;
                 }
@@ -521,7 +521,7 @@ namespace IxroVio
                         MessageLog = new List<savingLogProgress>();
                         DestinationStoreName = sofList.FileName;
 
-                        FolderList = (List<clsFolderList>)sofList.FolderList;
+                        FolderList = sofList.FolderList;
 
                         CurrentSource = sofList;
                         string tempstorename = Path.GetFileName(sofList.FilePath);
@@ -600,17 +600,17 @@ namespace IxroVio
                                                     // under the log directory in "imap". The path
                                                     // segments become subdirectories, so "A\B" is
                                                     // written to imap\A\B.csv.
-                                                    string thisEmlcsv = PathCombine(tempPathoutput, folderpath + ".csv");
+                                                    string filesavefile = PathCombine(tempPathoutput, folderpath + ".csv");
                                                     var logger = new vsoftware_comman_api.LogWriter();
                                                     List<vsoftware_comman_api.LogItem> exitinglog = null;
                                                     // The existing log has to be read before
                                                     // LogWriterOpen is called on the same path. The skip
                                                     // check below uses only this copy taken in memory.
-                                                    if (File.Exists(thisEmlcsv))
+                                                    if (File.Exists(filesavefile))
                                                     {
-                                                        exitinglog = vsoftware_comman_api.LogWriter.ReadLogCsvFile(thisEmlcsv);
+                                                        exitinglog = vsoftware_comman_api.LogWriter.ReadLogCsvFile(filesavefile);
                                                     }
-                                                    logger.LogWriterOpen(thisEmlcsv);
+                                                    logger.LogWriterOpen(filesavefile);
                                                     try
                                                     {
                                                         // AppendMessage in ImportMailItems targets
@@ -681,7 +681,7 @@ namespace IxroVio
                                                            // run.
                                                            for (int i = 0; i <= counter; i++)
                                                             {
-                                                                var cv = false;
+                                                                var skip = false;
                                                                 // In "Demo" mode the loop stops once i passes 30, so
                                                                 // at most 31 entries are processed (i = 0 through
                                                                 // 30).
@@ -706,7 +706,7 @@ namespace IxroVio
                                                                                 // entries in the same order on every run; if the
                                                                                 // order changes, a different message gets skipped
                                                                                 // under the same id.
-                                                                                cv = logger.verifyUploadedItems(i.ToString(), exitinglog);
+                                                                                skip = logger.verifyUploadedItems(i.ToString(), exitinglog);
                                                                             }
                                                                         }
                                                                     }
@@ -716,7 +716,7 @@ namespace IxroVio
                                                                 {
 
                                                                 }
-                                                                if (!cv)
+                                                                if (!skip)
                                                                 {
                                                                     if (!cancel_process)
                                                                     {
@@ -1007,23 +1007,23 @@ namespace IxroVio
 
         private void linkLabel4_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
-            SMTPConfigration c = new SMTPConfigration();
-            c.sourceFileListData = sourceFileListData;
-            c.sqldata = sqldata;
-            c.StartPosition = FormStartPosition.CenterParent;
+            SMTPConfigration szFrm = new SMTPConfigration();
+            szFrm.sourceFileListData = sourceFileListData;
+            szFrm.sqldata = sqldata;
+            szFrm.StartPosition = FormStartPosition.CenterParent;
             // The CN list is replaced only when the dialog returns a list that is not empty, so
             // closing the dialog with nothing keeps the earlier mapping.
-            c.FormClosed += (_, arg) =>
+            szFrm.FormClosed += (_, arg) =>
             {
-                if (c.nscnList != null)
+                if (szFrm.nscnList != null)
                 {
-                    if (c.nscnList.Count > 0)
+                    if (szFrm.nscnList.Count > 0)
                     {
-                        nscnList = c.nscnList;
+                        nscnList = szFrm.nscnList;
                     }
                 }
             };
-            c.ShowDialog();
+            szFrm.ShowDialog();
         }
         private void buttonLogFolder_Click(object sender, EventArgs e)
         {
@@ -1095,21 +1095,21 @@ namespace IxroVio
                 }
                 
 
-                vsoftware_comman_api.FolderMappingReplace uploadMSGFiles = new vsoftware_comman_api.FolderMappingReplace();
-                uploadMSGFiles._mappingFolders = _mappingFolders;
-                uploadMSGFiles.MappingPath = MappingPath;
-                uploadMSGFiles.StartPosition = FormStartPosition.CenterParent;
-                uploadMSGFiles.FormClosed += (_, arg) =>
+                vsoftware_comman_api.FolderMappingReplace mappingDialog = new vsoftware_comman_api.FolderMappingReplace();
+                mappingDialog._mappingFolders = _mappingFolders;
+                mappingDialog.MappingPath = MappingPath;
+                mappingDialog.StartPosition = FormStartPosition.CenterParent;
+                mappingDialog.FormClosed += (_, arg) =>
                 {
                     try
                     {
-                        _mappingFolders = uploadMSGFiles._mappingFolders;
+                        _mappingFolders = mappingDialog._mappingFolders;
                     }
                     catch
                     {
                     }
                 };
-                uploadMSGFiles.ShowDialog();
+                mappingDialog.ShowDialog();
             }
         }
     }

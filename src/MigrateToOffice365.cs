@@ -137,7 +137,7 @@ namespace IxroVio
             try
             {
                 buttonLogFolder.Enabled = false;
-                _logDirectory = PathCombine(Environment.ExpandEnvironmentVariables("%LOCALAPPDATA%"), "_nsfLogs"); ;
+                _logDirectory = PathCombine(Environment.ExpandEnvironmentVariables("%LOCALAPPDATA%"), "_nsfLogs");
                 if (!System.IO.Directory.Exists(_logDirectory))
                 {
                     System.IO.Directory.CreateDirectory(_logDirectory);
@@ -294,7 +294,7 @@ namespace IxroVio
                         getSourceFileNode(Nsfpath);
                         szFrmMapping = new EWS_Mapping();
                         szFrmMapping.Owner = this;
-                        szFrmMapping.CurrentPSTFile = Nsfpath;
+                        szFrmMapping.CurrentNSFFile = Nsfpath;
                         szFrmMapping.OutlookMappingText = Mapping;
                         szFrmMapping.MailBoxList = MailBoxList;
                         szFrmMapping.exservices = exservices;
@@ -306,7 +306,7 @@ namespace IxroVio
                             {
                                 if (szFrmMapping.changeAction)
                                 {
-                                    string filepath = szFrmMapping.CurrentPSTFile;
+                                    string filepath = szFrmMapping.CurrentNSFFile;
                                     string destination = szFrmMapping.OutlookMappingText;
 
                                     ChangeMappingField(filepath, destination);
@@ -345,24 +345,24 @@ namespace IxroVio
         /// </summary>
         private bool CheckFolderForSave(string fullpath)
         {
-            bool FSF = false;
+            bool isChecked = false;
             foreach (var item in ListTreeNode)
             {
                 if (item.FullPath == fullpath)
                 {
                     if (item.Checked)
                     {
-                        FSF = true;
+                        isChecked = true;
                     }
                     else
                     {
-                        FSF = false;
+                        isChecked = false;
                     }
                     break;
                 }
             }
 
-            return FSF;
+            return isChecked;
         }
 
         /// <summary>
@@ -479,7 +479,7 @@ namespace IxroVio
 
                 if (currentSubFolder != null)
                 {
-                    bool fail = false;
+                    bool foundWellKnownFolder = false;
                     try
                     {
                         if (FolderType == Aspose.Email.Clients.Exchange.ExchangeFolderType.Calendar)
@@ -494,7 +494,7 @@ namespace IxroVio
                                 {
                                     currentSubFolder = dest_exchange_client.GetFolderInfo(dest_exchange_client.MailboxInfo.CalendarUri);
                                 }
-                                fail = true;
+                                foundWellKnownFolder = true;
                             }
                             catch { }
                         }
@@ -510,7 +510,7 @@ namespace IxroVio
                                 {
                                     currentSubFolder = dest_exchange_client.GetFolderInfo(dest_exchange_client.MailboxInfo.ContactsUri);
                                 }
-                                fail = true;
+                                foundWellKnownFolder = true;
                             }
                             catch { }
                         }
@@ -526,7 +526,7 @@ namespace IxroVio
                                 {
                                     currentSubFolder = dest_exchange_client.GetFolderInfo(dest_exchange_client.MailboxInfo.JournalUri);
                                 }
-                                fail = true;
+                                foundWellKnownFolder = true;
                             }
                             catch { }
                         }
@@ -542,16 +542,16 @@ namespace IxroVio
                                 {
                                     currentSubFolder = dest_exchange_client.GetFolderInfo(dest_exchange_client.MailboxInfo.TasksUri);
                                 }
-                                fail = true;
+                                foundWellKnownFolder = true;
                             }
                             catch { }
                         }
                     }
                     catch { }
 
-                    // Despite its name, fail is true when the well-known folder was found. The
+                    // foundWellKnownFolder is true when the well-known folder was found. The
                     // path walk below then does not run.
-                    if (fail)
+                    if (foundWellKnownFolder)
                     {
                         return currentSubFolder;
                     }
@@ -747,7 +747,7 @@ namespace IxroVio
                         try
                         {
                             ews_refresh = true;
-                            var builder1 = PublicClientApplicationBuilder.CreateWithApplicationOptions(new PublicClientApplicationOptions()
+                            var builder = PublicClientApplicationBuilder.CreateWithApplicationOptions(new PublicClientApplicationOptions()
                             {
                                 ClientId = _access_paramiter.enterprise_client_id,
                                 TenantId = _access_paramiter.enterprise_tenant_id
@@ -755,7 +755,7 @@ namespace IxroVio
                             // The tenant is always forced to "common" and written back to the
                             // access parameters, whatever tenant id they held.
                             string Tenant_type = _access_paramiter.Tenant_type = "common";
-                            var publicClientApp = builder1.WithAuthority(AzureCloudInstance.AzurePublic, Tenant_type, true).Build();
+                            var publicClientApp = builder.WithAuthority(AzureCloudInstance.AzurePublic, Tenant_type, true).Build();
 
                             // The delete action path asks for a new token, and every other path
                             // tries a refresh. Both block with .Result, because this branch does
@@ -1153,7 +1153,7 @@ namespace IxroVio
 
                                                                     if (counter > 0)
                                                                     {
-                                                                        var creatingItem = 0;
+                                                                        var folderAttempts = 0;
                                                                         // Tries up to six times to find or create the target
                                                                         // folder: the first pass plus five retries. The
                                                                         // timeout is raised and the loop pauses about 10
@@ -1170,11 +1170,11 @@ namespace IxroVio
                                                                                 CurrentFolder = o365_Lib.InitFolderPathID(FolderPath, "");
 
                                                                             }
-                                                                            if (CurrentFolder != null || creatingItem >= 5)
+                                                                            if (CurrentFolder != null || folderAttempts >= 5)
                                                                             {
                                                                                 break;
                                                                             }
-                                                                            creatingItem++;
+                                                                            folderAttempts++;
                                                                             exservices.Timeout = 800000;
                                                                             ReportingMessage("Please wait - Creating Folders", 0, tempLog);
                                                                             Thread.Sleep(9999);
@@ -1223,8 +1223,8 @@ namespace IxroVio
                                                                                 {
                                                                                     try
                                                                                     {
-                                                                                        var viewe = vec.GetNthEntry(ii);
-                                                                                        var mapiMessage = notesMailItems.CreateMapiMessage(viewe);
+                                                                                        var viewEntry = vec.GetNthEntry(ii);
+                                                                                        var mapiMessage = notesMailItems.CreateMapiMessage(viewEntry);
 
 
 
@@ -1232,7 +1232,7 @@ namespace IxroVio
                                                                                         // returns nothing. CreateMapiMessage still gives a
                                                                                         // message then, so the entry itself is checked and
                                                                                         // that position is passed over.
-                                                                                        if (mapiMessage != null && viewe != null)
+                                                                                        if (mapiMessage != null && viewEntry != null)
                                                                                         {
                                                                                             var MessageStatus = "";
 
@@ -1287,8 +1287,7 @@ namespace IxroVio
                                                                                                                     }
                                                                                                                     if (MessageStatus == "fail")
                                                                                                                     {
-                                                                                                                        Aspose.Email.Mapi.MapiCalendar maped = new Aspose.Email.Mapi.MapiCalendar();
-                                                                                                                        maped = (Aspose.Email.Mapi.MapiCalendar)mapiMessage.ToMapiMessageItem();
+                                                                                                                        Aspose.Email.Mapi.MapiCalendar maped = (Aspose.Email.Mapi.MapiCalendar)mapiMessage.ToMapiMessageItem();
 
                                                                                                                         MessageStatus = o365_Lib.ImportAppointmentItems(o365_Lib.EWS_CalendarCurrentFolder.Id, maped);
                                                                                                                     }
@@ -1311,8 +1310,7 @@ namespace IxroVio
                                                                                                                 }
                                                                                                                 if (o365_Lib.EWS_ContactCurrentFolder != null)
                                                                                                                 {
-                                                                                                                    Aspose.Email.Mapi.MapiContact maped = new Aspose.Email.Mapi.MapiContact();
-                                                                                                                    maped = (Aspose.Email.Mapi.MapiContact)mapiMessage.ToMapiMessageItem();
+                                                                                                                    Aspose.Email.Mapi.MapiContact maped = (Aspose.Email.Mapi.MapiContact)mapiMessage.ToMapiMessageItem();
 
                                                                                                                     MessageStatus = o365_Lib.ImportContactItems(o365_Lib.EWS_ContactCurrentFolder.Id, maped);
                                                                                                                 }
@@ -1333,8 +1331,7 @@ namespace IxroVio
                                                                                                                 }
                                                                                                                 if (o365_Lib.EWS_TaskCurrentFolder != null)
                                                                                                                 {
-                                                                                                                    Aspose.Email.Mapi.MapiTask maped = new Aspose.Email.Mapi.MapiTask();
-                                                                                                                    maped = (Aspose.Email.Mapi.MapiTask)mapiMessage.ToMapiMessageItem();
+                                                                                                                    Aspose.Email.Mapi.MapiTask maped = (Aspose.Email.Mapi.MapiTask)mapiMessage.ToMapiMessageItem();
 
                                                                                                                     MessageStatus = o365_Lib.ImportTaskItems(o365_Lib.EWS_TaskCurrentFolder.Id, maped);
                                                                                                                 }
@@ -1356,8 +1353,7 @@ namespace IxroVio
                                                                                                                 }
                                                                                                                 if (o365_Lib.EWS_NotesCurrentFolder != null)
                                                                                                                 {
-                                                                                                                    Aspose.Email.Mapi.MapiNote maped = new Aspose.Email.Mapi.MapiNote();
-                                                                                                                    maped = (Aspose.Email.Mapi.MapiNote)mapiMessage.ToMapiMessageItem();
+                                                                                                                    Aspose.Email.Mapi.MapiNote maped = (Aspose.Email.Mapi.MapiNote)mapiMessage.ToMapiMessageItem();
 
                                                                                                                     MessageStatus = o365_Lib.ImportStickyNoteItems(o365_Lib.EWS_NotesCurrentFolder.Id, maped);
                                                                                                                 }
@@ -1714,7 +1710,7 @@ namespace IxroVio
                                     // Each leaf folder name gets a default mapping with "$", "{",
                                     // "}", "(" and ")" removed, for example "($Sent)" becomes
                                     // "Sent". The dialog can then edit these entries.
-                                    if (Ffolder.TreeNode != null && Ffolder.FolderName != null && Ffolder.FolderName != null)
+                                    if (Ffolder.TreeNode != null && Ffolder.FolderName != null)
                                     {
                                         var source = Ffolder.FolderName;
                                         source = source.Split(new char[] { '\\' }).LastOrDefault();
@@ -1738,21 +1734,21 @@ namespace IxroVio
                 }
                 catch { }
 
-                FolderMappingReplace uploadMSGFiles = new FolderMappingReplace();
-                uploadMSGFiles._mappingFolders = _mappingFolders;
-                uploadMSGFiles.MappingPath = MappingPath;
-                uploadMSGFiles.StartPosition = FormStartPosition.CenterParent;
-                uploadMSGFiles.FormClosed += (_, arg) => {
+                FolderMappingReplace mappingDialog = new FolderMappingReplace();
+                mappingDialog._mappingFolders = _mappingFolders;
+                mappingDialog.MappingPath = MappingPath;
+                mappingDialog.StartPosition = FormStartPosition.CenterParent;
+                mappingDialog.FormClosed += (_, arg) => {
                     try
                     {
                         // The dialog's list replaces the form's list when the dialog closes,
                         // whether or not the user changed anything.
-                        _mappingFolders = uploadMSGFiles._mappingFolders;
+                        _mappingFolders = mappingDialog._mappingFolders;
                     }
                     catch { }
 
                 };
-                uploadMSGFiles.ShowDialog();
+                mappingDialog.ShowDialog();
             }
         }
 
