@@ -201,18 +201,18 @@ namespace IxroVio
                 {
                     try
                     {
-                        foreach (var To in emlto)
+                        foreach (var to in emlto)
                         {
-                            if (To!=null)
+                            if (to!=null)
                             {
                                 if (translate_cn_smtp == true)
                                 {
-                                    Aspose.Email.MailAddress mailto = new MailAddress(ParseEmailAndName(To.Name + " <" + To.Address + ">"));
+                                    Aspose.Email.MailAddress mailto = new MailAddress(ParseEmailAndName(to.Name + " <" + to.Address + ">"));
                                     mainEntity.To.Add(new MailboxAddress(mailto.DisplayName, mailto.Address));
                                 }
                                 else
                                 {
-                                    mainEntity.To.Add(new MailboxAddress(To.Name, To.Address));
+                                    mainEntity.To.Add(new MailboxAddress(to.Name, to.Address));
                                 }
                             }                            
                         }
@@ -227,17 +227,17 @@ namespace IxroVio
                 {
                     try
                     {
-                        foreach (var To in emlbcc)
+                        foreach (var bcc in emlbcc)
                         {
-                            if (To!=null) {
+                            if (bcc!=null) {
                                 if (translate_cn_smtp == true)
                                 {
-                                    Aspose.Email.MailAddress mailto = new MailAddress(ParseEmailAndName(To.Name + " <" + To.Address + ">"));
-                                    mainEntity.Bcc.Add(new MailboxAddress(mailto.DisplayName, mailto.Address));
+                                    Aspose.Email.MailAddress bccAddress = new MailAddress(ParseEmailAndName(bcc.Name + " <" + bcc.Address + ">"));
+                                    mainEntity.Bcc.Add(new MailboxAddress(bccAddress.DisplayName, bccAddress.Address));
                                 }
                                 else
                                 {
-                                    mainEntity.Bcc.Add(new MailboxAddress(To.Name, To.Address));
+                                    mainEntity.Bcc.Add(new MailboxAddress(bcc.Name, bcc.Address));
                                 }
                             }                            
                         }
@@ -253,18 +253,18 @@ namespace IxroVio
                 {
                     try
                     {
-                        foreach (var To in emailcc)
+                        foreach (var cc in emailcc)
                         {   
-                            if (To!=null)
+                            if (cc!=null)
                             {
                                 if (translate_cn_smtp == true)
                                 {
-                                    Aspose.Email.MailAddress mailto = new MailAddress(ParseEmailAndName(To.Name + " <" + To.Address + ">"));
-                                    mainEntity.Cc.Add(new MailboxAddress(mailto.DisplayName, mailto.Address));
+                                    Aspose.Email.MailAddress ccAddress = new MailAddress(ParseEmailAndName(cc.Name + " <" + cc.Address + ">"));
+                                    mainEntity.Cc.Add(new MailboxAddress(ccAddress.DisplayName, ccAddress.Address));
                                 }
                                 else
                                 {
-                                    mainEntity.Cc.Add(new MailboxAddress(To.Name, To.Address));
+                                    mainEntity.Cc.Add(new MailboxAddress(cc.Name, cc.Address));
                                 }
                             }  
                         }
@@ -639,7 +639,6 @@ namespace IxroVio
                                 NotesMIMEEntity subPart = mimeBody.GetFirstChildEntity();
                                 while (subPart != null)
                                 {
-                                    var reg = subPart.Encoding;
                                     // Base64 parts are decoded here, but parts in any other
                                     // encoding are used as the text Notes returns.
                                     if (subPart.Encoding.ToString() == "ENC_BASE64")
@@ -929,19 +928,19 @@ namespace IxroVio
                                             else if(BodyValue.ToLower().Contains("content-type: text/plain") || BodyValue.ToLower().Contains("content-type:text/plain"))
                                             {
                                                 string newHtmlBody = "";
-                                                foreach (var strlist in BodyValue.Split('\n'))
+                                                foreach (var line in BodyValue.Split('\n'))
                                                 {                                                    
-                                                    if (!string.IsNullOrEmpty(strlist))
+                                                    if (!string.IsNullOrEmpty(line))
                                                     {
                                                         // Lines that carry MIME part headers are dropped,
                                                         // and the other lines are concatenated without
                                                         // separators.
-                                                        if(strlist.ToLower().Contains("text/plain")==false
-                                                        && strlist.ToLower().Contains("content-transfer-encoding") == false
-                                                        && strlist.ToLower().Contains("charset=") == false
-                                                        && strlist.ToLower().Contains("content-disposition: inline") == false)
+                                                        if(line.ToLower().Contains("text/plain")==false
+                                                        && line.ToLower().Contains("content-transfer-encoding") == false
+                                                        && line.ToLower().Contains("charset=") == false
+                                                        && line.ToLower().Contains("content-disposition: inline") == false)
                                                         {
-                                                            newHtmlBody = newHtmlBody + strlist;
+                                                            newHtmlBody = newHtmlBody + line;
                                                         }                                                        
                                                     }
                                                 }
@@ -2035,7 +2034,6 @@ namespace IxroVio
                     {
                         var sendto = this.GetNSFEMails(document.GetItemValue("SendTo"));
                         var SOnBehalfOf = this.GetNSFEMails(document.GetItemValue("SMTPOriginator"));
-                        MapiCalendarAttendees recips = new MapiCalendarAttendees();
                         foreach (var r in sendto)
                         {
                             Task.Recipients.Add(r.Address, r.Name, Aspose.Email.Mapi.MapiRecipientType.MAPI_TO);
@@ -2136,10 +2134,10 @@ namespace IxroVio
         /// </summary>
         public static List<string> ExtractImageSrc(string htmlInput)
         {
-            var regexImgSrc = System.Text.RegularExpressions.RegexOptions.IgnoreCase | System.Text.RegularExpressions.RegexOptions.Multiline;
+            var regexOptions = System.Text.RegularExpressions.RegexOptions.IgnoreCase | System.Text.RegularExpressions.RegexOptions.Multiline;
             List<string> matchList = new List<string>();
 
-            var matches = System.Text.RegularExpressions.Regex.Matches(htmlInput, "<img\\b[^<>]*?\\bsrc\\s*=\\s*['\"](?<L>.+?)['\"][^<>]*?>", regexImgSrc);
+            var matches = System.Text.RegularExpressions.Regex.Matches(htmlInput, "<img\\b[^<>]*?\\bsrc\\s*=\\s*['\"](?<L>.+?)['\"][^<>]*?>", regexOptions);
             foreach (System.Text.RegularExpressions.Match match in matches)
             {
                 string src = match.Groups["L"].Value;
@@ -2710,12 +2708,12 @@ namespace IxroVio
                         // Attachments are read from the extracted temp files. Entries whose file
                         // was never written are skipped by the File.Exists check.
                         if (filelist!=null && filelist.Count>0) {
-                            foreach(AttachmentList files in filelist)
+                            foreach(AttachmentList file in filelist)
                             {
                                 try {
-                                    if (File.Exists(files.filepath)) { 
-                                        byte[] data = File.ReadAllBytes(files.filepath);
-                                        retMapiMessage.Attachments.Add(files.fileName, data);
+                                    if (File.Exists(file.filepath)) { 
+                                        byte[] data = File.ReadAllBytes(file.filepath);
+                                        retMapiMessage.Attachments.Add(file.fileName, data);
                                     }                                   
                                 }
                                 catch (Exception e)
