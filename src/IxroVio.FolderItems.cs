@@ -683,10 +683,10 @@ namespace IxroVio
 										doc_file_name = doc_file_name + tarr[0].ToString() + ";";
 										string fname = tarr[0].ToString();
 										// Each row extracts into its own numbered subfolder under
-										// EDBTempPath. This keeps equal file names from different
+										// AttachmentTempPath. This keeps equal file names from different
 										// documents apart. Path.GetFileName drops any directory
 										// part stored with the attachment name.
-										string targetpath = EDBTempPath + rowCount;
+										string targetpath = AttachmentTempPath + rowCount;
 										Directory.CreateDirectory(targetpath);
 										string filenamepath = targetpath + @"\" + Path.GetFileName(fname);
 										AttachmentList lsr = new AttachmentList();
@@ -819,10 +819,10 @@ namespace IxroVio
 									object[] tarr = (object[])item.Values;
 									doc_file_name = doc_file_name + tarr[0].ToString() + ";";
 									string fname = tarr[0].ToString();
-									// As with tasks, attachments go to EDBTempPath plus the row
+									// As with tasks, attachments go to AttachmentTempPath plus the row
 									// number. A later folder load can write to the same numbered
 									// subfolder.
-									string targetpath = EDBTempPath + rowCount;
+									string targetpath = AttachmentTempPath + rowCount;
 									Directory.CreateDirectory(targetpath);
 									string filenamepath = targetpath + @"\" + Path.GetFileName(fname);
 									AttachmentList lsr = new AttachmentList();

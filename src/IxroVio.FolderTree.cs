@@ -334,7 +334,7 @@ namespace IxroVio
                     // the empty server name opens the file locally.
                     if (!string.IsNullOrEmpty(DominoServer))
                     {
-                        currentNotesDatabase = currentNotesSession.GetDatabase(DominoServer, source.FilePath, false) as NotesDatabase;
+                        currentNotesDatabase = currentNotesSession.GetDatabase(DominoServer, source.FilePath, false);
 
                         if (currentNotesDatabase == null)
                         {
@@ -361,7 +361,7 @@ namespace IxroVio
                     }
                     else
                     {
-                        currentNotesDatabase = currentNotesSession.GetDatabase("", source.FilePath, false) as NotesDatabase;
+                        currentNotesDatabase = currentNotesSession.GetDatabase("", source.FilePath, false);
 
                         if (currentNotesDatabase == null)
                         {

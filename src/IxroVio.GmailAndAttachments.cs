@@ -7,7 +7,6 @@ using System.Net.Mail;
 using System.Security.Cryptography;
 using System.Windows.Forms;
 using Aspose.Email.Clients.Imap;
-using static IxroVio.IxroVio;
 
 namespace IxroVio
 {
@@ -64,7 +63,6 @@ namespace IxroVio
                     migrateToGmail.defaultusername = defaultusername;
                     migrateToGmail.connecting_thread = connecting_thread;
                     migrateToGmail.SoftwareAs = SoftwareAs;
-                    migrateToGmail.treeView = treeView1;
                     migrateToGmail.sqldata = sqldata;
                     migrateToGmail.nscnList = nscnList;
                     migrateToGmail.FolderList = this.FolderList;

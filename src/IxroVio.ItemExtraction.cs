@@ -422,12 +422,12 @@ namespace IxroVio
                                             NotesMIMEEntity child = mime.GetFirstChildEntity();
                                             while (child != null)
                                             {
-                                                MIME_ENCODING ct = child.Encoding;
+                                                MIME_ENCODING encoding = child.Encoding;
                                                 // The encoding is compared by its enum name, so only
                                                 // a part reported as ENC_BASE64 is decoded here.
                                                 // Every other encoding goes through the
                                                 // quoted-printable style replacements below.
-                                                if (ct.ToString() == "ENC_BASE64")
+                                                if (encoding.ToString() == "ENC_BASE64")
                                                 {
                                                     if (child.ContentSubType.ToLower().ToString() == "html")
                                                     {
@@ -488,8 +488,8 @@ namespace IxroVio
                                         }
                                         else
                                         {
-                                            MIME_ENCODING ct = mime.Encoding;
-                                            if (ct.ToString() == "ENC_BASE64")
+                                            MIME_ENCODING encoding = mime.Encoding;
+                                            if (encoding.ToString() == "ENC_BASE64")
                                             {
                                                 try
                                                 {
@@ -647,34 +647,34 @@ namespace IxroVio
                                             attachmentString += ve[0].ToString() + ";";
                                             string filename = ve[0].ToString();
                                             // Each row gets its own folder named by appending the
-                                            // row number to EDBTempPath, so two attachments with
+                                            // row number to AttachmentTempPath, so two attachments with
                                             // the same file name in different documents do not
                                             // overwrite each other. For example, row 12 writes
-                                            // under EDBTempPath + "12".
-                                            string newpath = EDBTempPath + rowCount.ToString();
+                                            // under AttachmentTempPath + "12".
+                                            string rowFolder = AttachmentTempPath + rowCount.ToString();
                                             // If directory does not exist, create it. 
-                                            System.IO.Directory.CreateDirectory(newpath);
-                                            string newpath2 = newpath + "\\" + Path.GetFileName(filename);
+                                            System.IO.Directory.CreateDirectory(rowFolder);
+                                            string attachmentPath = rowFolder + "\\" + Path.GetFileName(filename);
                                             // Skips any attachment whose resolved folder differs
                                             // from the per-row temp folder, so a stored name
                                             // cannot place a file outside it. Path.GetFileName
                                             // already strips directory parts; this compares full
                                             // paths case-insensitively after trimming the trailing
                                             // backslash from the folder.
-                                            if (!string.Equals(Path.GetDirectoryName(Path.GetFullPath(newpath2)), Path.GetFullPath(newpath).TrimEnd('\\'), StringComparison.OrdinalIgnoreCase))
+                                            if (!string.Equals(Path.GetDirectoryName(Path.GetFullPath(attachmentPath)), Path.GetFullPath(rowFolder).TrimEnd('\\'), StringComparison.OrdinalIgnoreCase))
                                             {
                                                 continue;
                                             }
                                             AttachmentList value = new AttachmentList();
                                             value.fileName = filename;
-                                            value.filepath = newpath2;
+                                            value.filepath = attachmentPath;
                                             list.Add(value);
                                             // The file is extracted after the entry is added to
                                             // the list, so if extraction throws, the catch below
                                             // drops the rest of the document's attachments while
                                             // the listed one still refers to a path that may not
                                             // exist.
-                                            nveDocument.GetAttachment(ve[0].ToString()).ExtractFile(newpath2);
+                                            nveDocument.GetAttachment(ve[0].ToString()).ExtractFile(attachmentPath);
                                         }
                                     }
                                 }

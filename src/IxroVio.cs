@@ -12,7 +12,6 @@ using System.ComponentModel;
 using BrightIdeasSoftware;
 using System.Collections;
 using System.Collections.Generic;
-using MAPI = Aspose.Email.Mapi;
 using System.IO;
 
 using System.Data.OleDb;
@@ -26,7 +25,6 @@ using System.Security.Cryptography.X509Certificates;
 using Microsoft.Win32;
 using System.Threading.Tasks;
 using System.Security.Cryptography;
-using NotesFlags = Domino.NotesFlags;
 using vsoftware_comman_api;
 
 namespace IxroVio
@@ -59,7 +57,7 @@ namespace IxroVio
         vsoftware_comman_api.Product pd = new vsoftware_comman_api.Product();
         string productInfo = "<?xml version='1.0' encoding='utf-8'?><product>  <id>306</id>  <product_name>Talvolix NSF to O365 Migration</product_name>  <dates>2018-12-07 03:45:18</dates>  <product_code>TALVOLIX-NSFTOO365MIGRATION</product_code>  <pd_title>Talvolix NSF to O365 Migration</pd_title>  <pd_version>v1.0.0.0</pd_version>  <pd_buyurl>https://www.productvendor.example/nsf/nsf-to-o365-migration.html</pd_buyurl>  <pd_sales>sales@productvendor.example</pd_sales>  <pd_support>support@productvendor.example</pd_support>  <pd_helpurl>https://www.productvendor.example/nsf/nsf-to-o365-migration.html</pd_helpurl>  <pd_support_url>https://www.productvendor.example/nsf/nsf-to-o365-migration.html</pd_support_url>  <pd_about_url>https://www.productvendor.example/about-us.html</pd_about_url>  <pd_contact_url>http://www.productvendor.example/support.html</pd_contact_url>  <pd_demo_url>https://www.productvendor.example/download/nsf-to-o365-migration.exe</pd_demo_url>  <customer_id></customer_id>  <offermessage></offermessage>  <pd_download_url>https://www.productvendor.example/download/nsf-to-o365-migration.exe</pd_download_url><InstalledDate>2026-04-20 09:04:08</InstalledDate></product>";
         string tempPath = "";
-        public string EDBTempPath;
+        public string AttachmentTempPath;
         public Aspose.Email.Clients.Exchange.WebService.IEWSClient exchange_client { get; set; }
         public Aspose.Email.Clients.Imap.ImapClient imap_client { get; set; }
         public string usertype { get; set; }
@@ -93,7 +91,6 @@ namespace IxroVio
         Aspose.Email.Storage.Pst.PersonalStorage personalStorage;
         clsFolderList currentFolderInfo;
         private bool scanningProcess;
-        private bool showpredefinefolder;
         private bool connecting_thread;
         private bool isFolderSelectionOption;
         private IconListManager _iconListManager;
@@ -537,13 +534,13 @@ namespace IxroVio
             lv.AutoResizeColumns(ColumnHeaderAutoResizeStyle.ColumnContent);
             // The guard keeps every column at least 1 pixel wide for lists narrower than 15
             // pixels.
-            int num = (lv.Width / 15) == 0 ? 1 : lv.Width / 15;
-            lv.Columns[0].Width = (int)(num);
-            lv.Columns[1].Width = (int)(num * 2);
-            lv.Columns[2].Width = (int)(num * 2);
-            lv.Columns[3].Width = (int)(num * 4);
-            lv.Columns[4].Width = (int)(num * 4);
-            lv.Columns[5].Width = (int)(num * 4);
+            int unit = (lv.Width / 15) == 0 ? 1 : lv.Width / 15;
+            lv.Columns[0].Width = unit;
+            lv.Columns[1].Width = unit * 2;
+            lv.Columns[2].Width = unit * 2;
+            lv.Columns[3].Width = unit * 4;
+            lv.Columns[4].Width = unit * 4;
+            lv.Columns[5].Width = unit * 4;
         }
         /// <summary>
         /// Returns false only when the folder does not exist or the outer block throws. Individual
@@ -724,7 +721,7 @@ namespace IxroVio
                             this.exporter = session.CreateDXLExporter();
                             if (this.exporter != null)
                             {
-                                (this.exporter as Domino.NotesDXLExporter).ConvertNotesbitmapsToGIF = true;
+                                this.exporter.ConvertNotesbitmapsToGIF = true;
                             }
                         }
                         catch { }
@@ -955,10 +952,10 @@ namespace IxroVio
                         {
                             // Keeps the text after the last backslash. For example
                             // "C:\Mail\Archive" gives "Archive".
-                            string path = directory.Substring(directory.LastIndexOf('\\') + 1,
+                            string folderName = directory.Substring(directory.LastIndexOf('\\') + 1,
                                 directory.Length - directory.LastIndexOf('\\') - 1);
                             //Get only the folder name
-                            TreeNode myNode = new TreeNode(path);
+                            TreeNode myNode = new TreeNode(folderName);
                             // Image 0 is the folder icon.
                             myNode.ImageIndex = 0;
                             myNode.StateImageIndex = 0;

@@ -174,9 +174,4 @@ namespace Domino
 
         public NotesDocument Document { get; }
     }
-
-    /// <summary>Only a using alias names it.</summary>
-    public enum NotesFlags
-    {
-    }
 }
